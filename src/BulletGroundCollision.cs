@@ -1,0 +1,29 @@
+using UnityEngine;
+
+public class BulletGroundCollision : MonoBehaviour {
+
+    public GameObject particleBoom;
+    
+	// Use this for initialization
+	void Start () {
+	}
+	
+	// Update is called once per frame
+	void Update () {
+
+
+	
+	}
+
+  
+     void OnCollisionEnter(Collision collision)
+    {
+        
+            // The spawned effect uses the prefab's own position, not the contact point, and is
+            // never destroyed here.
+            GameObject gm=(GameObject)Instantiate(particleBoom);
+                Destroy(collision.gameObject);
+    }
+
+
+}
