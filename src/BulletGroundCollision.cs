@@ -19,9 +19,8 @@ public class BulletGroundCollision : MonoBehaviour {
      void OnCollisionEnter(Collision collision)
     {
         
-            // The spawned effect uses the prefab's own position, not the contact point, and is
-            // never destroyed here.
-            GameObject gm=(GameObject)Instantiate(particleBoom);
+            // The spawned effect appears at the contact point, and is never destroyed here.
+            GameObject gm=(GameObject)Instantiate(particleBoom, collision.contacts[0].point, Quaternion.identity);
                 Destroy(collision.gameObject);
     }
 

@@ -46,7 +46,7 @@ public class CrocodileAnimator : MonoBehaviour
 		// Wrap mode is set on the shared clip asset, so it persists for later plays of the same
 		// clip.
 		this._AnimationClip.wrapMode = (looping) ? WrapMode.Loop : WrapMode.Default;
-		this._Animation.Play();
+		this._Animation.Play(this._AnimationClip.name);
 	}
 
 	public void StopAnimation()

@@ -57,5 +57,6 @@ public class DropBomb : MonoBehaviour {
 	IEnumerator recycleSelf()
 	{
 		yield return new WaitForSeconds(5);
+		this.Recycle();
 	}
 }

@@ -35,6 +35,7 @@ public class EnemyCommandoScript : EnemyScript
 	/// </summary>
 	public override void playDeathAnimation()
 	{
+		weapon.stopFiring ();
 		// Commander bonus drawn from 8 to 12, matching BONUS_COMANDER_MIN and MAX.
 		Constants.killBonus += Methods.getRandomNumber(8,12);
 		animator.SetInteger("State", 3);

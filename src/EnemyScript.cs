@@ -319,9 +319,8 @@ public class EnemyScript : MonoBehaviour
 			var newPos = new Vector3(mpX, height, mpZ);
 			gameObject.transform.position = newPos;
 			angle += circleSpeed * Time.deltaTime;
-			// Heading comes from the world position, not relative to the centre, so it is right
-			// only when the centre sits at the origin.
-			rotationAngle = Mathf.Atan2 (transform.position.z, transform.position.x) * Mathf.Rad2Deg;
+			// Heading comes from the position relative to the centre.
+			rotationAngle = Mathf.Atan2 (transform.position.z - origin.transform.position.z, transform.position.x - origin.transform.position.x) * Mathf.Rad2Deg;
 			transform.localEulerAngles = new Vector3 (0, 0-rotationAngle, 0);
 		}
 	}
@@ -422,8 +421,7 @@ public class EnemyScript : MonoBehaviour
 				if (headCollider != null)
 					headCollider.enabled = false;
 			}
-			// Only the simple-steering coroutine is stopped; NavMesh and plane movement are left
-			// running.
+			// The steering and NavMesh coroutines are stopped; plane movement is left running.
 			stopMovement ();
 			playDeathAnimation ();
 
@@ -433,6 +431,7 @@ public class EnemyScript : MonoBehaviour
 	void stopMovement()
 	{
 		StopCoroutine ("moveToTargetSimple");
+		StopCoroutine ("moveToTargetNavMesh");
 	}
 	void setHealthBar()
 	{

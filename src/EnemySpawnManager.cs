@@ -196,9 +196,30 @@ public class EnemySpawnManager : MonoBehaviour {
     {
         BossTankScript boss = bossPrefab.Spawn(bossSpawnPoint.position);
         boss.onTankSpawn(asLevelManagerScript.getBossHealth());
+        addToList(boss);
     }
 
     #region Coroutines
+
+    /// <summary>
+    /// Spawns the tutorial soldiers one by one at soldier spots 0, 1, ..., holding while the
+    /// tutorial pauses spawning; the level completes once none remain.
+    /// </summary>
+    IEnumerator tutorialSpawnRoutine()
+    {
+        for (tutorialEnemyCounter = 0; tutorialEnemyCounter < TUTORIAL_ENEMIES; tutorialEnemyCounter++)
+        {
+            yield return new WaitForSeconds(mStartSpawnDelay);
+            while (Constants.isTutorialSpawningPaused)
+                yield return null;
+            spawnSoldierCustom(0, tutorialEnemyCounter);
+        }
+
+        while (LMC.g_enemyUnitsRemaining > 0)
+            yield return null;
+
+        tutorialLevelComplete();
+    }
 
     /// <summary>
     /// The loop runs until the global remaining count reaches 0, which other code lowers; the boss
@@ -312,18 +333,21 @@ public class EnemySpawnManager : MonoBehaviour {
                 {
                     EnemyTankScript tank = ObjectPool.Spawn(tankPrefab, spData.startPos.position, Quaternion.Euler(0, angle, 0));
                     tank.onTankSpawn(asLevelManagerScript.getEnemyHealth(Constants.EnemyId.VEHICLE), spData);
+                    addToList(tank);
                     break;
                 }
             case 2:
                 {
                     EnemyJeepScript jeep = ObjectPool.Spawn(jeepPrefab, spData.startPos.position, Quaternion.Euler(0, angle, 0));
                     jeep.onJeepSpawn(asLevelManagerScript.getEnemyHealth(Constants.EnemyId.GUNTRUCK), spData);
+                    addToList(jeep);
                     break;
                 }
             case 3:
                 {
                     EnemyRocketJeepScript jeep = ObjectPool.Spawn(rocketJeepPrefab, spData.startPos.position, Quaternion.Euler(0, angle, 0));
                     jeep.onJeepSpawn(asLevelManagerScript.getEnemyHealth(Constants.EnemyId.ROCKETTRUCK), spData);
+                    addToList(jeep);
                     break;
                 }
         }
@@ -339,6 +363,7 @@ public class EnemySpawnManager : MonoBehaviour {
         // The plane always spawns at zero rotation; the computed angle is not passed in.
         EnemyPlaneScript plane = ObjectPool.Spawn(planePrefab, spData.startPos.position, Quaternion.Euler(0, 0, 0));
         plane.onPlaneSpawn(asLevelManagerScript.getEnemyHealth(Constants.EnemyId.SAM), spData);
+        addToList(plane);
     }
 
     private void spawnSoldier(int type)
@@ -360,12 +385,14 @@ public class EnemySpawnManager : MonoBehaviour {
                 {
                     EnemySoldierScript soldier = ObjectPool.Spawn(soldierPrefab, spData.startPos.position);
                     soldier.onSoldierSpawn(asLevelManagerScript.getEnemyHealth(Constants.EnemyId.SOLDIER), spData);
+                    addToList(soldier);
                     break;
                 }
             case 1:
                 {
                     EnemyRocketSoldierScript soldier = ObjectPool.Spawn(rocketSoldierPrefab, spData.startPos.position);
                     soldier.onRocketSoldierSpawn(asLevelManagerScript.getEnemyHealth(Constants.EnemyId.ROCKETSOLDIER), spData);
+                    addToList(soldier);
                     break;
                 }
         }
@@ -394,12 +421,14 @@ public class EnemySpawnManager : MonoBehaviour {
                 {
                     EnemySoldierScript soldier = ObjectPool.Spawn(soldierPrefab, spData.startPos.position);
                     soldier.onSoldierSpawn(asLevelManagerScript.getEnemyHealth(Constants.EnemyId.SOLDIER), spData);
+                    addToList(soldier);
                     break;
                 }
             case 1:
                 {
                     EnemyRocketSoldierScript soldier = ObjectPool.Spawn(rocketSoldierPrefab, spData.startPos.position);
                     soldier.onRocketSoldierSpawn(asLevelManagerScript.getEnemyHealth(Constants.EnemyId.ROCKETSOLDIER), spData);
+                    addToList(soldier);
                     break;
                 }
         }
@@ -424,15 +453,26 @@ public class EnemySpawnManager : MonoBehaviour {
                 {
                     AAGunScript aagun = ObjectPool.Spawn(aaGunPrefab, spData.startPos.position);
                     aagun.onAAGunSpawn(asLevelManagerScript.getEnemyHealth(Constants.EnemyId.AAGUN), spData);
+                    addToList(aagun);
                     break;
                 }
             case 6:
                 {
                     SAMScript sam = ObjectPool.Spawn(samPrefab, spData.startPos.position);
                     sam.onSAMSpawn(asLevelManagerScript.getEnemyHealth(Constants.EnemyId.SAM), spData);
+                    addToList(sam);
                     break;
                 }
         }
+    }
+
+    /// <summary>
+    /// Each spawned enemy goes in the list once; pooled enemies come back as the same object.
+    /// </summary>
+    private void addToList(EnemyScript enemy)
+    {
+        if (!enemyList.Contains(enemy))
+            enemyList.Add(enemy);
     }
 
     /// <summary>

@@ -12,6 +12,7 @@ public class GameEnergyManager
 
     public static int PER_LEVEL_ENERGY_CONSUMPTION = 10;
     public static int ENERGY_LEVEL_INCREMENT = 2;
+    public static int MAX_ENERGY = 100;
 
     public static GameEnergyManager GetInstance()
     {
@@ -50,5 +51,25 @@ public class GameEnergyManager
         // Reads the in-memory instance without Load, so it reflects the last Load or change made
         // through this class.
         return Energy.GetInstance().CurrentEnergy;
+    }
+
+    public bool isEnergyAvailable()
+    {
+        Energy.Load();
+        return Energy.GetInstance().CurrentEnergy >= PER_LEVEL_ENERGY_CONSUMPTION;
+    }
+
+    public float getEnergyInPercent()
+    {
+        // Share of MAX_ENERGY, kept within 0..1 for the bar's scale: 70 gives 0.7.
+        Energy.Load();
+        return Mathf.Clamp01((float)Energy.GetInstance().CurrentEnergy / MAX_ENERGY);
+    }
+
+    public void fillFullEnergy()
+    {
+        Energy.Load();
+        Energy.GetInstance().CurrentEnergy = MAX_ENERGY;
+        Energy.Save();
     }
 }

@@ -66,6 +66,7 @@ public class HudScript : MonoBehaviour {
 		AirStrikeScript.OnAirstrikeComplete += OnAirStrikeComplete;
 		EnemyScript.OnEnemyKilled += OnEnemyKilled;
 		NewStoreScript.OnStorePlayPressed += onStoreClosed;
+		EnemySpawnManager.OnLevelCompleted += lvlComplete;
 	}
 
 	void OnDisable(){
@@ -74,6 +75,7 @@ public class HudScript : MonoBehaviour {
 		AirStrikeScript.OnAirstrikeComplete -= OnAirStrikeComplete;
 		EnemyScript.OnEnemyKilled -= OnEnemyKilled;
 		NewStoreScript.OnStorePlayPressed -= onStoreClosed;
+		EnemySpawnManager.OnLevelCompleted -= lvlComplete;
 	}
 	// Use this for initialization
 	void Start () {
@@ -109,6 +111,7 @@ public class HudScript : MonoBehaviour {
 		player.onShowHud();
 	}
 	void ZoomButtonPressed(){
+		player.controlScript.SendMessage("ToggleZoom");
 	}
 	public void updateHUD(){
 		UpdateEnemyCount();
@@ -251,24 +254,24 @@ public class HudScript : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Each cost is 99 above level 12, else 33.
+	/// Each cost is 99 above level 12, 66 above level 6, else 33.
 	/// </summary>
 	void setPowerValues(){
 		if(PreferenceManager.getAirStrikeLevel() > 12)
 			pAirstrikePower = 99;
-		else if (PreferenceManager.getAirStrikeLevel() > 12)
+		else if (PreferenceManager.getAirStrikeLevel() > STATCONSTANTS.LV_POWER_INTERMEDIATE)
 			pAirstrikePower = 66;
 		else
 			pAirstrikePower = 33;
 		if(PreferenceManager.getInvisiabilityLevel() > 12)
 			pInvulPower = 99;
-		else if (PreferenceManager.getInvisiabilityLevel() > 12)
+		else if (PreferenceManager.getInvisiabilityLevel() > STATCONSTANTS.LV_POWER_INTERMEDIATE)
 			pInvulPower = 66;
 		else
 			pInvulPower = 33;
 		if(PreferenceManager.getMinesLevel() > 12)
 			pMinesPower = 99;
-		else if (PreferenceManager.getMinesLevel() > 12)
+		else if (PreferenceManager.getMinesLevel() > STATCONSTANTS.LV_POWER_INTERMEDIATE)
 			pMinesPower = 66;
 		else
 			pMinesPower = 33;
@@ -354,6 +357,8 @@ public class HudScript : MonoBehaviour {
 	}
 
 	public void ShowHeadShot(){
+		headShot.SetActive(true);
+		LeanTween.scale(headShot,new Vector2(1.5f,1.5f),0.4f).setOnComplete(onHeadTextShowComplete);
 		PreferenceManager.upgradeHeadShots(1);
 		int count = PreferenceManager.getHeadShots();
 		// Achievements unlock only when the count lands exactly on 1, 5, 10 or 50.

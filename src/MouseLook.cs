@@ -617,6 +617,7 @@ public class MouseLook : MonoBehaviour {
     {
         isDown = true;
         canFire = false;
+        Constants.Bullet_Fired++;
 
         if (Left.GetInteger("State") != 2)
         {
@@ -771,11 +772,11 @@ public class MouseLook : MonoBehaviour {
         killShotBullet.SetActive(true);
         Time.timeScale = 0.01f;
         LeanTween.move(killShotBullet, pos, 0.07f).setOnComplete(killShotAnimFinish);
-        // Waits for killShotAnimFinish; waiting is never set back to true, so later kill shots
-        // skip this wait.
+        // Waits for killShotAnimFinish, then sets waiting back for the next kill shot.
         while (waiting) {
             yield return null;
         }
+        waiting = true;
         while (Time.timeScale < 1.0f) {
             Time.timeScale += Time.deltaTime * 5;
             yield return null;

@@ -130,6 +130,7 @@ public class NewStoreScript : MonoBehaviour {
         this.btnBuyGun.OnClick +=onBuyGunPressed;
         this.btnSelect.OnClick += onSelectGunPressed;
         this.btnPlay.OnClick += onPlayPressed;
+        this.btnShieldUpgrade.OnClick += onShieldUpgradePressed;
         
         // After a lost level past level 4, when gun 2 is still locked, the weapon offer dialog
         // appears. Setting isWeaponShowing blocks the panel buttons until the player answers it.
@@ -148,6 +149,7 @@ public class NewStoreScript : MonoBehaviour {
         this.btnBuyGun.OnClick -= onBuyGunPressed;
         this.btnSelect.OnClick -= onSelectGunPressed;
         this.btnPlay.OnClick -= onPlayPressed;
+        this.btnShieldUpgrade.OnClick -= onShieldUpgradePressed;
         this.btnHealthandVoltUpgrade.OnClick -= onHealthUpgradePressed;
         this.btnUpgradeGunDamage.OnClick -= onUpgradeGunDamagePressed;
 
@@ -159,8 +161,8 @@ public class NewStoreScript : MonoBehaviour {
     {
         if (Constants.isWeaponShowing) { return; }
         // The cost is written before the tween check, so it updates even when the panel switch is
-        // refused. getGunDamagePrice(1) always prices gun id 1, whichever gun is shown.
-        this.txtGunDamageCost.text = getGunDamagePrice(1).ToString();
+        // refused. It prices the gun on show.
+        this.txtGunDamageCost.text = getGunDamagePrice(gunMoveCounter + 1).ToString();
 
         if (Constants.isEnergyBarTweening)
             return;
@@ -204,8 +206,8 @@ public class NewStoreScript : MonoBehaviour {
 
     /// <summary>
     /// The player accepted the weapon offer. This opens the gun panel and steps the carousel to
-    /// index 1 (gun id 2, the gun the offer checks). From index 0 it moves right once; from index 2
-    /// it moves left twice.
+    /// index 1 (gun id 2, the gun the offer checks). From index 0 it moves right once; from a higher
+    /// index it moves left until it reaches 1.
     /// </summary>
     private void onWeaponBuyYes()
     {
@@ -217,13 +219,8 @@ public class NewStoreScript : MonoBehaviour {
         {
             onGunRightPressed();
         }
-        else if (gunMoveCounter == 1)
+        for (int i = gunMoveCounter; i > 1; i--)
         {
-            onGunLeftPressed();
-        }
-        else if (gunMoveCounter == 2)
-        {
-            onGunLeftPressed();
             onGunLeftPressed();
         }
     }
@@ -244,7 +241,7 @@ public class NewStoreScript : MonoBehaviour {
         if (Constants.isEnergyBarTweening)
             return;
 
-        if (!EnergyHandler.Instance.isEnergyAvailable())
+        if (!GameEnergyManager.GetInstance().isEnergyAvailable())
         {
             Debug.Log("Not Enough Energy");
 
@@ -601,7 +598,7 @@ public class NewStoreScript : MonoBehaviour {
             txtCurrentDamage.text = System.Math.Round(PreferenceManager.getGunDamage(gunMoveCounter + 1), 3).ToString();
             txtNextDamage.text = System.Math.Round(getGunDamageLevel(gunMoveCounter), 3).ToString();
             PreferenceManager.setGunDamagePrice(gunMoveCounter + 1, price);
-            txtGunUpgradeCost.text = getGunDamagePrice(gunMoveCounter + 1).ToString();
+            txtGunDamageCost.text = getGunDamagePrice(gunMoveCounter + 1).ToString();
             updateDamageBar(gunMoveCounter + 1);
             gunFullyUpgraded(gunMoveCounter + 1);
             Methods.playSound(upgradeSound);
@@ -890,6 +887,7 @@ public class NewStoreScript : MonoBehaviour {
         float max = STATCONSTANTS.GunMaxDamage[id - 1];
         float current = PreferenceManager.getGunDamage(id);
         float percent = (current - min) / (max - min);
+        gunDamageBar.transform.localScale = new Vector3(percent, 1, 1);
     }
 
     public int getGunUpgradePrice(int id)
@@ -992,7 +990,7 @@ public class NewStoreScript : MonoBehaviour {
     {
         Constants.isEnergyBarTweening = true;
         topBar.energyBarUpdate(false);
-        EnergyHandler.Instance.consumeEnergyForLevel();
+        GameEnergyManager.GetInstance().ConsumeLevelEquivalentEnergy();
         Vector3 currentLocalScale = topBar.energyBar.transform.localScale;
         // Pulses the bar to a height of 3 and back once (setRepeat(1) with a clamp loop), then
         // chains reduceEnergyBar.
@@ -1002,7 +1000,7 @@ public class NewStoreScript : MonoBehaviour {
     private void reduceEnergyBar()
     {
         // The new x-scale is the remaining energy fraction, which the bar fills from 0 to 1.
-        Vector3 newScaleToBe = new Vector3(EnergyHandler.GetInstance().getEnergyInPercent(), 1f, 1f);
+        Vector3 newScaleToBe = new Vector3(GameEnergyManager.GetInstance().getEnergyInPercent(), 1f, 1f);
         LeanTween.scale(topBar.energyBar, newScaleToBe, .5f).setOnComplete(startLevelCode);
     }
 
@@ -1034,7 +1032,7 @@ public class NewStoreScript : MonoBehaviour {
         // instead. The dialog closes in both cases.
         if (PreferenceManager.getPlayerCoins() >= 10)
         {
-            EnergyHandler.Instance.fillFullEnergy();
+            GameEnergyManager.GetInstance().fillFullEnergy();
             PreferenceManager.decrementPlayerCoins(10);
             topBar.updateCashAndGems();
         }

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class EnemyPlaneScript : EnemyScript {
+
+	public void onPlaneSpawn(float pHealth, SPData data){
+		isPlane = true;
+		onSpawn(pHealth, data);
+	}
+}

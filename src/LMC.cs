@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class LMC {
+
+	public static int g_enemyUnitsRemaining;
+}
