@@ -120,7 +120,7 @@ public static class Scenes
 		unit.weapon = go.AddComponent<WeaponScript>();
 		unit.weapon.fireRate = fireRate;
 		unit.weapon.damage = damage;
-		unit.healthScript = Fill(Add<HealthScript>("healthScript", go.transform));
+		unit.healthScript = Fill(go.AddComponent<HealthScript>());
 		unit.recycleDelay = 2;
 		unit.rotationSpeed = 5;
 		unit.moveSpeed = 6;
@@ -145,10 +145,10 @@ public static class Scenes
 
 	public static HudScript BuildGameplay()
 	{
-		// The carrier with the spawn spots, at anchor: the example's heli and carrier stand still.
+		// The carrier with the spawn spots straight ahead of the camera; it sails on beside the heli at
+		// the same speed (both keep their scripts' speed).
 		GameObject carrier = Root("Carrier", null, "Carrier");
 		LevelSwitchHandler switcher = carrier.AddComponent<LevelSwitchHandler>();
-		switcher.speed = 0;
 		GameObject managerObject = Root("EnemySpawnManager");
 		EnemySpawnManager manager = managerObject.AddComponent<EnemySpawnManager>();
 		SpawnPositionHandler spots = managerObject.AddComponent<SpawnPositionHandler>();
@@ -197,14 +197,17 @@ public static class Scenes
 		intro.Points = new[] { Point("SpawnPoint1", null, 0, 0, 0), Point("SpawnPoint2", null, 0, 0, 0) };
 		intro.tutorialSpawnPoint = Point("tutorialSpawnPoint", null, 0, 0, 0);
 		MoveHeli move = heli.AddComponent<MoveHeli>();
-		move.movementSpeed = 0;
 		Fill(intro);
 		GameObject playerObject = Child("Player", heli.transform);
 		playerObject.tag = "Player";
 		PlayerScript player = Fill(playerObject.AddComponent<PlayerScript>());
 		player.hitSprite.gameObject.SetActive(false);
 		player.spawnManager = manager;
-		GameObject cameraObject = Child("MainCamera", heli.transform);
+		// The gunner's mount: at the guns' rest yaw of 135 the camera looks straight ahead.
+		Transform mount = Child("GunMount", heli.transform).transform;
+		mount.localEulerAngles = new Vector3(0, -135, 0);
+		GameObject cameraObject = Child("MainCamera", mount);
+		cameraObject.transform.localEulerAngles = new Vector3(0, 135, 0);
 		cameraObject.tag = "MainCamera";
 		cameraObject.AddComponent<Camera>();
 		MouseLook look = cameraObject.AddComponent<MouseLook>();
@@ -243,10 +246,12 @@ public static class Scenes
 		hud.levelFailComplete = Add<LevelCompleteFailScript>("levelFailComplete", hudObject.transform);
 		Fill(hud.levelFailComplete).gameObject.SetActive(false);
 		hud.store = BuildStore(hudObject.transform);
-		hud.airstrike = Add<AirStrikeScript>("airstrike", hudObject.transform);
-		hud.airstrike.startPoint = Point("startPoint", hud.airstrike.transform, -60, 15, 50);
-		hud.airstrike.endPoint = Point("endPoint", hud.airstrike.transform, 60, 15, 50);
-		Box(Child("BombZone", hud.airstrike.transform), 4, 4, 4, true).transform.localPosition = new Vector3(0, 15, 50);
+		// The strike flies across the carrier 60 ahead of the units, keeping pace with it, so its bombs
+		// land on them after their 3 s fall.
+		hud.airstrike = Add<AirStrikeScript>("airstrike", carrier.transform);
+		hud.airstrike.startPoint = Point("startPoint", hud.airstrike.transform, -60, 15, 110);
+		hud.airstrike.endPoint = Point("endPoint", hud.airstrike.transform, 60, 15, 110 + switcher.speed * hud.airstrike.flightTime);
+		Box(Child("BombZone", hud.airstrike.transform), 4, 4, 4, true).transform.localPosition = new Vector3(0, 15, 110);
 		GameObject plane = Root("AirStrikePlane");
 		Box(plane, 2, 1, 2);
 		hud.airstrike.planePrefab = Fill(plane.AddComponent<DropBomb>());
@@ -260,6 +265,8 @@ public static class Scenes
 		Box(hud.mine.explosion, 6, 4, 6, true);
 		Fill(hud);
 		hud.hudCamera.gameObject.AddComponent<Camera>();
+		hud.newUnitName.transform.parent = hud.newUnityScreen.transform;
+		hud.totalUnitCount.transform.parent = hud.totalUnityScreen.transform;
 		foreach (GameObject hidden in new[] { hud.aim, hud.crossHair, hud.headShot, hud.distaceShot, hud.pausePanel, hud.TutorialPanel,
 			hud.gunReloadDialog, hud.sharkBite, hud.zoomScope, hud.newUnityScreen, hud.totalUnityScreen })
 			hidden.SetActive(false);

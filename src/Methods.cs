@@ -59,7 +59,7 @@ public class Methods {
 	}
 
 	public static HudScript getHud(){
-		return GameObject.FindGameObjectWithTag("Hud").GetComponent<HudScript>();
+		return Constants.getHud();
 	}
 
 	/// <summary>
