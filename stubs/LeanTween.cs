@@ -60,13 +60,6 @@ public static class LeanTween
 		return Add(new LTDescr(gameObject, LTDescr.Kind.Scale, to, time));
 	}
 
-	public static bool isTweening(GameObject gameObject)
-	{
-		foreach (LTDescr d in tweens)
-			if (!d.done && ReferenceEquals(d.gameObject, gameObject)) return true;
-		return false;
-	}
-
 	static LTDescr Add(LTDescr d)
 	{
 		tweens.Add(d);

@@ -19,7 +19,6 @@ namespace UnityEngine
 
 		public static event Action Frame;
 		public static event Action Resetting;
-		public static event Action<string> LevelLoaded;
 		public static string LoadedLevel { get; private set; }
 		// Exceptions thrown by scripts the host called (printed and kept, as Unity logs them and goes on).
 		public static readonly List<Exception> Exceptions = new List<Exception>();
@@ -93,7 +92,6 @@ namespace UnityEngine
 		internal static void Load(string level)
 		{
 			LoadedLevel = level;
-			LevelLoaded?.Invoke(level);
 		}
 
 		internal static void Guard(Object who, string what, Action action)
@@ -135,13 +133,11 @@ namespace UnityEngine
 		public static void InitState(int seed) => rng = new System.Random(seed);
 		public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
 		public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
-		public static float value => (float)rng.NextDouble();
 	}
 
 	public static class Debug
 	{
 		public static void Log(object message) => Console.WriteLine(message);
-		public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
 		public static void LogError(object message) => Console.WriteLine("Error: " + message);
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
 	}

@@ -187,22 +187,6 @@ namespace UnityEngine
 			return default(T);
 		}
 
-		// Depth first, on active objects only.
-		public T GetComponentInChildren<T>()
-		{
-			if (activeInHierarchy)
-			{
-				T c = GetComponent<T>();
-				if (c != null) return c;
-			}
-			foreach (Transform t in transform.children)
-			{
-				T c = t.gameObject.GetComponentInChildren<T>();
-				if (c != null) return c;
-			}
-			return default(T);
-		}
-
 		public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
 		public Component AddComponent(Type componentType)
@@ -256,7 +240,6 @@ namespace UnityEngine
 		internal virtual void Cloned() { }
 
 		public T GetComponent<T>() => gameObject.GetComponent<T>();
-		public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
 		public void SendMessage(string methodName) => gameObject.SendMessage(methodName);
 		public Collider collider => gameObject.collider;
 		public Camera camera => gameObject.camera;
@@ -358,14 +341,8 @@ namespace UnityEngine
 			foreach (Coroutine c in Host.coroutines) if (ReferenceEquals(c.owner, this) && c.name == methodName) c.End();
 		}
 
-		public void StopAllCoroutines()
-		{
-			foreach (Coroutine c in Host.coroutines) if (ReferenceEquals(c.owner, this)) c.End();
-		}
-
 		public void Invoke(string methodName, float time) => Host.invokes.Add((this, methodName, Host.now + time));
 
-		public void CancelInvoke() => Host.invokes.RemoveAll(p => ReferenceEquals(p.owner, this));
 	}
 
 	public class YieldInstruction { }

@@ -41,7 +41,7 @@ namespace UnityEngine
 			}
 			if (found == null) return false;
 			Rigidbody rb = found.attachedRigidbody;
-			hitInfo = new RaycastHit { collider = found, distance = best, point = origin + d * best, transform = rb != null ? rb.transform : found.transform };
+			hitInfo = new RaycastHit { collider = found, point = origin + d * best, transform = rb != null ? rb.transform : found.transform };
 			return true;
 		}
 
@@ -102,7 +102,6 @@ namespace UnityEngine
 	{
 		public Collider collider { get; internal set; }
 		public Vector3 point { get; internal set; }
-		public float distance { get; internal set; }
 		// The nearest Rigidbody's transform up the collider's parents, else the collider's own.
 		public Transform transform { get; internal set; }
 	}
