@@ -58,9 +58,8 @@ public class EnemyScript : MonoBehaviour
 
 	public void onSpawn(float pHealth,SPData pData)
 	{
-		// Ground units ride on the Carrier object so they move with it; planes stay unparented.
-		if (!isPlane)
-			this.transform.parent = GameObject.FindGameObjectWithTag ("Carrier").transform;
+		// Every unit, the plane too, rides on the Carrier object so it moves with it.
+		this.transform.parent = GameObject.FindGameObjectWithTag ("Carrier").transform;
 
 		// MAX_HEALTH is reset on every spawn so the health bar fraction starts at 1 for pooled
 		// reuse.
@@ -218,7 +217,7 @@ public class EnemyScript : MonoBehaviour
 		this.transform.Rotate (0,100,0);
 		// Plane sequence: taxi to the spawn target for 3 s, then takeOff flies to that target's
 		// own target, then the left/right patrol loop.
-		LeanTween.move (this.gameObject, posData.targetPos.position, 3).setOnComplete (takeOff);
+		LeanTween.moveLocal (this.gameObject, carrierPoint (posData.targetPos), 3).setOnComplete (takeOff);
 		StartCoroutine ("takeoffRotation");
 	}
 
@@ -231,7 +230,7 @@ public class EnemyScript : MonoBehaviour
 
 	void takeOff()
 	{
-		LeanTween.move (this.gameObject , posData.targetPos.gameObject.GetComponent<SPData>().targetPos.position,6).setOnComplete (planeAttackMovement).setEase(LeanTweenType.easeOutQuad);
+		LeanTween.moveLocal (this.gameObject , carrierPoint (posData.targetPos.gameObject.GetComponent<SPData>().targetPos),6).setOnComplete (planeAttackMovement).setEase(LeanTweenType.easeOutQuad);
 	}
 
 	public void startCircularPlaneMovement() 
@@ -254,7 +253,7 @@ public class EnemyScript : MonoBehaviour
 		transform.LookAt (left.transform.position);
 		// Pitch and roll are cleared so the plane faces its waypoint while staying level.
 		transform.eulerAngles = new Vector3 (0, transform.eulerAngles.y, 0);
-		LeanTween.move (gameObject, left.gameObject.transform.position, 8).setOnComplete (onLeftReached);
+		LeanTween.moveLocal (gameObject, carrierPoint (left.transform), 8).setOnComplete (onLeftReached);
 
 	}
 
@@ -262,14 +261,14 @@ public class EnemyScript : MonoBehaviour
 	{
 		transform.LookAt (right.transform.position);
 		transform.eulerAngles = new Vector3 (0, transform.eulerAngles.y, 0);
-		LeanTween.move (gameObject, right.gameObject.transform.position, 15).setOnComplete (onRightReached);
+		LeanTween.moveLocal (gameObject, carrierPoint (right.transform), 15).setOnComplete (onRightReached);
 	}
 
 	void planeRotateRight()
 	{
 		transform.LookAt (left.transform.position);
 		transform.eulerAngles = new Vector3 (0, transform.eulerAngles.y, 0);
-		LeanTween.move (gameObject, left.gameObject.transform.position, 15).setOnComplete (onLeftReached);
+		LeanTween.moveLocal (gameObject, carrierPoint (left.transform), 15).setOnComplete (onLeftReached);
 	}
 
 	void onLeftReached()
@@ -278,16 +277,22 @@ public class EnemyScript : MonoBehaviour
 		weapon.stopFiring ();
 		weapon.startFiring ();
 		// The path needs exactly four children under PlanePathLeft, used as Bezier control points.
-		LTBezierPath ltPath = new LTBezierPath( new Vector3[] {planePathLeft.transform.GetChild(0).transform.position ,planePathLeft.transform.GetChild(1).transform.position ,planePathLeft.transform.GetChild(2).transform.position ,planePathLeft.transform.GetChild(3).transform.position});
-		LeanTween.move( gameObject, ltPath.pts, 8.0f ).setOrientToPath( true ).setDelay( 0.0f ).setOnComplete(planeRotateLeft);
+		LTBezierPath ltPath = new LTBezierPath( new Vector3[] {carrierPoint (planePathLeft.transform.GetChild(0)) ,carrierPoint (planePathLeft.transform.GetChild(1)) ,carrierPoint (planePathLeft.transform.GetChild(2)) ,carrierPoint (planePathLeft.transform.GetChild(3))});
+		LeanTween.moveLocal( gameObject, ltPath.pts, 8.0f ).setOrientToPath( true ).setDelay( 0.0f ).setOnComplete(planeRotateLeft);
 
 	}
 	void onRightReached()
 	{
 		weapon.stopFiring ();
 		weapon.startFiring ();
-		LTBezierPath ltPath =new LTBezierPath( new Vector3[] {planePathRight.transform.GetChild(0).transform.position ,planePathRight.transform.GetChild(1).transform.position ,planePathRight.transform.GetChild(2).transform.position ,planePathRight.transform.GetChild(3).transform.position});
-		LeanTween.move( gameObject, ltPath.pts, 8.0f ).setOrientToPath( true ).setDelay( 0.0f).setOnComplete(planeRotateRight);
+		LTBezierPath ltPath =new LTBezierPath( new Vector3[] {carrierPoint (planePathRight.transform.GetChild(0)) ,carrierPoint (planePathRight.transform.GetChild(1)) ,carrierPoint (planePathRight.transform.GetChild(2)) ,carrierPoint (planePathRight.transform.GetChild(3))});
+		LeanTween.moveLocal( gameObject, ltPath.pts, 8.0f ).setOrientToPath( true ).setDelay( 0.0f).setOnComplete(planeRotateRight);
+	}
+
+	// A mark's position in the space of the carrier that the plane rides.
+	Vector3 carrierPoint(Transform mark)
+	{
+		return transform.parent.InverseTransformPoint (mark.position);
 	}
 
 	IEnumerator planeLookAt()
@@ -421,7 +426,7 @@ public class EnemyScript : MonoBehaviour
 				if (headCollider != null)
 					headCollider.enabled = false;
 			}
-			// The steering and NavMesh coroutines are stopped; plane movement is left running.
+			// The steering and NavMesh coroutines and the unit's tweens (the plane's flight) are stopped.
 			stopMovement ();
 			playDeathAnimation ();
 
@@ -432,6 +437,7 @@ public class EnemyScript : MonoBehaviour
 	{
 		StopCoroutine ("moveToTargetSimple");
 		StopCoroutine ("moveToTargetNavMesh");
+		LeanTween.cancel (gameObject);
 	}
 	void setHealthBar()
 	{

@@ -40,12 +40,12 @@ public class EnemyTankScript : EnemyScript
 		// The base scale and position are recaptured on every shot, so a shot during a running
 		// tween takes the mid-recoil values as its rest state.
 		barrelBaseScale = tankBarrel.transform.localScale;
-		basePosition = this.transform.position;
+		basePosition = this.transform.localPosition;
 		tankBarrel.transform.localScale = new Vector3 (barrelBaseScale.x * 2,barrelBaseScale.y/2,animZ);
-		// Kicks the tank 0.5 back along its facing, then the tween returns it in animZ seconds.
-		this.transform.position = basePosition - this.transform.forward * 0.5f;
+		// Kicks the tank 0.5 back along its facing on the carrier it rides, then the tween returns it in animZ seconds.
+		this.transform.localPosition = basePosition - this.transform.forward * 0.5f;
 		LeanTween.scale (tankBarrel, barrelBaseScale, 0.3f);
-		LeanTween.move (this.transform.gameObject, basePosition, animZ);
+		LeanTween.moveLocal (this.transform.gameObject, basePosition, animZ);
 	}
 	
 	public override void OnStartingFire()

@@ -33,11 +33,25 @@ public static class LeanTween
 		return Add(new LTDescr(gameObject, LTDescr.Kind.Move, to, time));
 	}
 
-	public static LTDescr move(GameObject gameObject, Vector3[] path, float time)
+	public static LTDescr moveLocal(GameObject gameObject, Vector3 to, float time)
+	{
+		LTDescr d = move(gameObject, to, time);
+		d.local = true;
+		return d;
+	}
+
+	// Along a path in the parent's space.
+	public static LTDescr moveLocal(GameObject gameObject, Vector3[] path, float time)
 	{
 		LTDescr d = new LTDescr(gameObject, LTDescr.Kind.Path, Vector3.zero, time);
 		d.path = path;
 		return Add(d);
+	}
+
+	public static void cancel(GameObject gameObject)
+	{
+		foreach (LTDescr d in tweens)
+			if (d.gameObject == gameObject) d.done = true;
 	}
 
 	public static LTDescr moveLocalY(GameObject gameObject, float to, float time)
@@ -86,7 +100,7 @@ public class LTDescr
 
 	internal readonly GameObject gameObject;
 	internal Vector3[] path;
-	internal bool done;
+	internal bool done, local;
 	readonly Kind kind;
 	readonly float time;
 	Vector3 from, to;
@@ -179,7 +193,7 @@ public class LTDescr
 		Transform tr = gameObject.transform;
 		switch (kind)
 		{
-			case Kind.Move: from = tr.position; break;
+			case Kind.Move: from = local ? tr.localPosition : tr.position; break;
 			case Kind.LocalY:
 			case Kind.LocalZ: from = tr.localPosition; break;
 			case Kind.RotateX:
@@ -195,7 +209,10 @@ public class LTDescr
 		Transform tr = gameObject.transform;
 		switch (kind)
 		{
-			case Kind.Move: tr.position = Lerp(from, to, e); break;
+			case Kind.Move:
+				if (local) tr.localPosition = Lerp(from, to, e);
+				else tr.position = Lerp(from, to, e);
+				break;
 			case Kind.LocalY:
 				Vector3 y = tr.localPosition;
 				y.y = from.y + (to.y - from.y) * e;
@@ -226,11 +243,11 @@ public class LTDescr
 		float t = u - i;
 		float s = 1 - t;
 		Vector3 p0 = path[i * 4], p1 = path[i * 4 + 1], p2 = path[i * 4 + 2], p3 = path[i * 4 + 3];
-		tr.position = p0 * (s * s * s) + p1 * (3 * s * s * t) + p2 * (3 * s * t * t) + p3 * (t * t * t);
+		tr.localPosition = p0 * (s * s * s) + p1 * (3 * s * s * t) + p2 * (3 * s * t * t) + p3 * (t * t * t);
 		if (orientToPath)
 		{
 			Vector3 dir = (p1 - p0) * (3 * s * s) + (p2 - p1) * (6 * s * t) + (p3 - p2) * (3 * t * t);
-			if (dir != Vector3.zero) tr.rotation = Quaternion.LookRotation(dir);
+			if (dir != Vector3.zero) tr.localRotation = Quaternion.LookRotation(dir);
 		}
 	}
 }

@@ -123,6 +123,7 @@ public class GameplayTests : GameTest
 		EnemyTankScript tank = (EnemyTankScript)Spawn(4);
 		Run("wait 9");
 		Assert.True(Health < 100);
+		Near(new Vector3(0, 0, 60), OnCarrier(tank.transform)); // where it halted, after several recoils
 		Run(Fire("6"));
 
 		Assert.Equal("dead", tank.tag);
@@ -136,14 +137,12 @@ public class GameplayTests : GameTest
 	public void PlaneTaxisClimbsAttacksAndFires()
 	{
 		Quiet();
-		Anchor();
-		Vector3 carrier = GameObject.FindWithTag("Carrier").transform.position;
 		EnemyScript plane = Spawn(-1);
-		Assert.Equal(new Vector3(0, 20, 100), plane.transform.position - carrier);
+		Assert.Equal(new Vector3(0, 20, 100), OnCarrier(plane.transform));
 		Run("wait 9.1");
-		Near(new Vector3(0, 25, 60), plane.transform.position - carrier);
+		Near(new Vector3(0, 25, 60), OnCarrier(plane.transform));
 		Run("wait 8");
-		Near(new Vector3(-30, 20, 60), plane.transform.position - carrier);
+		Near(new Vector3(-30, 20, 60), OnCarrier(plane.transform));
 		Assert.Equal(100, Health);
 		Run("wait 3");
 		Assert.True(Health < 100);

@@ -59,6 +59,7 @@ namespace UnityEngine
 		}
 
 		public Transform GetChild(int index) => children[index];
+		public Vector3 InverseTransformPoint(Vector3 position) => Quaternion.Inverse(rotation) * (position - this.position);
 
 		public void Translate(float x, float y, float z) => position += rotation * new Vector3(x, y, z);
 		public void Rotate(float xAngle, float yAngle, float zAngle) => localRotation = localRotation * Quaternion.Euler(xAngle, yAngle, zAngle);
