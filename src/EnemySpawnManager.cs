@@ -111,6 +111,10 @@ public class EnemySpawnManager : MonoBehaviour {
     /// </summary>
     public void startSpawning()
     {
+        // A level's counters start again with the level.
+        Constants.totalSpawn = Constants.killBonus = Constants.HeadShots = 0;
+        Constants.isKillShot = false;
+
         if (asLevelManagerScript.IsBossLevel())
         {
             ObjectPool.CreatePool<BossTankScript>(bossPrefab, 1);
@@ -138,6 +142,7 @@ public class EnemySpawnManager : MonoBehaviour {
                 LMC.g_enemyUnitsRemaining += 1;
                 isPlaneLevel = true;
             }
+            Constants.totalEnemies = LMC.g_enemyUnitsRemaining;
 
             StartCoroutine("spawnRoutine");
         }
@@ -289,7 +294,7 @@ public class EnemySpawnManager : MonoBehaviour {
             spawnSoldier(Id);
         }
 
-        // The plane spawns once, after more than 10 spawns in total, and clearing isPlaneLevel
+        // The plane spawns once, after more than 10 spawns in the level, and clearing isPlaneLevel
         // stops any repeat; a queued enemy that respawns later can also trigger it.
         if (Constants.totalSpawn > 10 && isPlaneLevel)
         {

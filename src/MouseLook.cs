@@ -648,7 +648,7 @@ public class MouseLook : MonoBehaviour {
         {
             // When the kill-shot mode is on and this hit would kill, damage is held back and dealt
             // by killShotAnimFinish after the bullet animation.
-            if (Constants.isKillShot && enemy.health < d)
+            if (Constants.isKillShot && enemy.health <= d)
             {
                 PlayKillShot(hit);
                 hud.crossHair.SetActive(false);

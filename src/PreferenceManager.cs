@@ -56,6 +56,10 @@ public static class PreferenceManager {
 		PlayerPrefs.SetInt("PlayerCash", getPlayerCash() - amount);
 	}
 
+	public static void incrementPlayerCash(int amount){
+		PlayerPrefs.SetInt("PlayerCash", getPlayerCash() + amount);
+	}
+
 	public static int getPlayerCoins(){
 		return PlayerPrefs.GetInt("PlayerCoins", 20);
 	}

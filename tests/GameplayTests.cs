@@ -158,8 +158,9 @@ public class GameplayTests : GameTest
 	[InlineData(7, 10, "18", false)]
 	public void PlaneComesOnOddLevelsAbove7AfterMoreThan10Spawns(int level, int spawned, string total, bool plane)
 	{
-		Constants.totalSpawn = spawned; // units spawned so far
-		Level(level, "wait 2.1");
+		Level(level);
+		Constants.totalSpawn = spawned; // units spawned so far in the level
+		Run("wait 2.1");
 		Assert.Equal(total, Text("txtEnemyCount"));
 		Assert.Equal(plane, Units.Any(u => u is EnemyPlaneScript));
 	}
@@ -180,6 +181,37 @@ public class GameplayTests : GameTest
 		Clear();
 		Assert.Equal("Level Complete", Text("title"));
 		Assert.Equal(6, PreferenceManager.getLevelNumber());
+	}
+
+	[Fact]
+	public void AWonLevelPaysItsKillBonusAndSavesItsXp()
+	{
+		PreferenceManager.IsEnemyTank = true;
+		Play("gameplay", "wait 10");
+		Spawn(4);
+		LMC.g_enemyUnitsRemaining++; // the tank is one more unit to kill
+		Run("drag 0 0.3", "send MainCamera onDown", "wait 8", "drag 0 -0.3"); // head shots on the soldiers
+		Clear();
+		Run("wait 0.1");
+		Assert.Equal("Level Complete", Text("title"));
+		Assert.InRange(Constants.killBonus, 10, 16);
+		Assert.Equal(500 + Constants.killBonus, PreferenceManager.getPlayerCash());
+		Assert.True(Constants.HeadShots > 0);
+		Assert.Equal(40 + 20 * Constants.HeadShots, PreferenceManager.getPlayerXP());
+		Assert.Contains("ReportScore YOUR_LEADERBOARD_ID_PLAYER_XP " + PreferenceManager.getPlayerXP(), Social.Reported);
+	}
+
+	[Fact]
+	public void ALevelsCountersStartAgainWhenPlayingOn()
+	{
+		Play("gameplay", "wait 10", "drag 0 0.3");
+		Clear(); // head shots, and a kill shot on the last soldier
+		Run("send Hud showStore", "click btnPlay", "wait 3", "send Hud onTotalUnityContinue", "wait 4");
+		Run(Fire("2"));
+		Assert.Equal(7, LMC.g_enemyUnitsRemaining); // the first kill is no kill shot
+		Assert.Equal(1, Time.timeScale);
+		Assert.Equal(0, Constants.HeadShots);
+		Assert.Equal(1, Constants.totalSpawn);
 	}
 
 	[Fact]
@@ -227,13 +259,16 @@ public class GameplayTests : GameTest
 		Assert.False(Active("headShot"));
 	}
 
-	[Fact]
-	public void KillShotSlowsTimeUntilItsBulletLands()
+	[Theory]
+	[InlineData(1, 2)]
+	[InlineData(3, 20)] // a shot that kills exactly
+	public void KillShotSlowsTimeUntilItsBulletLands(int gun, float health)
 	{
+		PreferenceManager.setSelectedGun(gun);
 		Play("gameplay", "wait 10", "send MainCamera onDown", "wait 4");
 		Assert.Equal(0.01f, Time.timeScale);
 		Assert.True(Active("killShotBullet"));
-		Assert.Equal(2, Units.Single().health);
+		Assert.Equal(health, Units.Single().health);
 		Run("wait 6");
 		Assert.Empty(Units);
 		Assert.Equal(1, Time.timeScale);
@@ -243,8 +278,9 @@ public class GameplayTests : GameTest
 	[Fact]
 	public void EveryKillShotUnzoomsAndWaitsForItsBullet()
 	{
+		Play("gameplay", "wait 0.1");
 		Constants.isKillShot = true; // as when one unit is left
-		Play("gameplay", "wait 10", "send MainCamera ToggleZoom", "send MainCamera onDown", "wait 1");
+		Run("wait 9.9", "send MainCamera ToggleZoom", "send MainCamera onDown", "wait 1");
 		Assert.False(Constants.isZoom);
 		Assert.Equal(60, Look.camera.fieldOfView);
 		Run("wait 8.5"); // the second soldier's kill shot is in flight
