@@ -234,9 +234,9 @@ public static class Scenes
 		// The HUD with its powers, the level end panel and the store.
 		GameObject hudObject = Root("Hud", null, "Hud");
 		HudScript hud = hudObject.AddComponent<HudScript>();
-		HudAnimations slides = hudObject.AddComponent<HudAnimations>();
 		hud.player = player;
 		hud.hudItems = Child("hudItems", hudObject.transform, false);
+		HudAnimations slides = hud.hudItems.AddComponent<HudAnimations>();
 		hud.gameItems = Child("gameItems", hudObject.transform, false);
 		slides.stats = Slide("stats", hud.hudItems);
 		slides.powerUpButtons = Slide("powerUpButtons", hud.hudItems);

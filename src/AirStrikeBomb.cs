@@ -13,7 +13,9 @@ public class AirStrikeBomb : MonoBehaviour {
 	}
 
 	public void dropBomb(float seconds){
-		Vector3 ground = new Vector3(transform.position.x, groundY, transform.position.z);
+		// Falls along its own tilted down axis to the ground.
+		Vector3 up = transform.rotation * Vector3.up;
+		Vector3 ground = transform.position - up * ((transform.position.y - groundY) / up.y);
 		LeanTween.move(gameObject, ground, seconds).setOnComplete(onGroundReached);
 	}
 

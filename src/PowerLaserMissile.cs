@@ -18,8 +18,10 @@ public class PowerLaserMissile : MonoBehaviour {
 
 	public void fireMissile(){
 		target = GameObject.FindGameObjectWithTag("enemy");
-		if(target == null)
+		if(target == null){
+			Invoke("fireMissile", 0);
 			return;
+		}
 		transform.localPosition = startPosition;
 		LeanTween.move(gameObject, target.transform.position, flightTime).setOnComplete(onTargetReached);
 	}
@@ -31,7 +33,10 @@ public class PowerLaserMissile : MonoBehaviour {
 	}
 
 	IEnumerator hideExplosion(){
-		yield return new WaitForSeconds(EXPLOSION_TIME);
+		for(float t = 0; t < EXPLOSION_TIME; t += Time.deltaTime){
+			transform.position = target.transform.position;
+			yield return null;
+		}
 		explosion.SetActive(false);
 	}
 }

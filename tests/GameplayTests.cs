@@ -307,7 +307,7 @@ public class GameplayTests : GameTest
 	{
 		Quiet();
 		Spawn(0);
-		EnemyScript outside = Spawn(5);
+		EnemyScript outside = Spawn(-1); // the plane flies above the blasts
 		Run("send Hud OnAirStrikePressed", "send Hud OnAirStrikePressed");
 		Assert.Equal(66 / 99f, PowerBar, 3);
 		Assert.Single(Object.FindObjectsOfType<DropBomb>());
@@ -317,6 +317,18 @@ public class GameplayTests : GameTest
 		Assert.Empty(Object.FindObjectsOfType<DropBomb>());
 		Run("send Hud OnAirStrikePressed");
 		Assert.Equal(33 / 99f, PowerBar, 3);
+	}
+
+	[Fact]
+	public void AirStrikeBombsFallAlongTheirTiltsFromOneDropPoint()
+	{
+		Quiet();
+		Run("send Hud OnAirStrikePressed", "wait 5.1");
+		AirStrikeBomb[] bombs = Object.FindObjectsOfType<AirStrikeBomb>();
+		Assert.Equal(3, bombs.Select(b => b.transform.position).Distinct().Count());
+		// Back along each bomb's tilted axis from the ground (y 0) to the plane's height (15): one point.
+		Vector3[] drops = bombs.Select(b => b.transform.position + b.transform.rotation * Vector3.up * (15 / (b.transform.rotation * Vector3.up).y)).ToArray();
+		Assert.All(drops, d => Near(drops[0], d));
 	}
 
 	[Fact]
@@ -330,6 +342,22 @@ public class GameplayTests : GameTest
 		Run("wait 0.7");
 		Assert.Equal(-5, unit.health);
 		Assert.Equal("dead", unit.tag);
+	}
+
+	[Fact]
+	public void LaserPressedBeforeTheFirstUnitWaitsForIt()
+	{
+		Play("gameplay", "wait 0.1", "send Hud OnLaserMissilePressed", "wait 4.5");
+		Assert.Equal(66 / 99f, PowerBar, 3);
+		Assert.Equal(3, LMC.g_enemyUnitsRemaining);
+	}
+
+	[Fact]
+	public void LaserBlastStaysOnItsTargetAndHurtsOnlyTheUnitsInside()
+	{
+		Play("gameplay", "wait 12", "send Hud OnLaserMissilePressed", "wait 2");
+		Assert.Equal(2, LMC.g_enemyUnitsRemaining); // the target and the soldier 3 away; 6 and 9 away are outside
+		Assert.All(Units, u => Assert.Equal(20, u.health));
 	}
 
 	[Fact]
