@@ -77,8 +77,26 @@ public static class Scenes
 		for (int i = 0; i < store.GunsModelArray.Length; i++)
 			store.GunsModelArray[i] = Child("GunModel" + (i + 1), store.GunsModelParent.transform, i == 0);
 		Fill(store);
+		// Each part goes in the panel that the store shows and hides with it.
+		static void In(GameObject panel, params Component[] parts)
+		{
+			foreach (Component part in parts)
+				part.transform.parent = panel.transform;
+		}
+		In(store.panelMain, store.btnGunUpgrade, store.btnShipUpgrade, store.btnSpecialupgrade);
+		In(store.panelGunUpgrade, store.GunsModelParent.transform, store.btnGunLeft, store.btnGunRight, store.txtGunTitle, store.gunCapacity,
+			store.selectedSprite.transform, store.lockSprite.transform, store.gunUpgradeBarSprite.transform, store.gunCapacityBar.transform,
+			store.btnSelect, store.GunBuyPanel.transform, store.GunUpgradePanel.transform);
+		In(store.GunBuyPanel, store.btnBuyGun, store.txtGunPrice);
+		In(store.GunUpgradePanel, store.btnUpgradeGunDamage, store.txtGunDamageCost, store.txtGunUpgradeCost, store.txtCurrentDamage,
+			store.txtNextDamage, store.gunDamageBar.transform, store.fullyUpgradedCapacity.transform, store.fullyUpgradedDamage.transform);
+		In(store.panelShipUpgrade, store.btnHealthandVoltUpgrade, store.txtHealthUpgradeCost, store.txtHealthLvl, store.txtHealthVoltTitle,
+			store.txtCurrentHealth, store.txtNextHealth, store.VoltHealthSprite, store.shipStabilityBar.transform, store.fullyUpgradedStability.transform);
+		In(store.panelSpecialUpgrade, store.btnShieldUpgrade, store.txtSpecialUpgradeCost, store.txtShieldLvl, store.txtSpecial,
+			store.txtCurrentSpecial, store.txtNextSpecial);
 		foreach (GameObject hidden in new[] { store.panelGunUpgrade, store.panelShipUpgrade, store.panelSpecialUpgrade,
-			store.EnergyWarningDialog, store.weaponBuyDialogue, store.btnGunLeft.gameObject })
+			store.EnergyWarningDialog, store.weaponBuyDialogue, store.btnGunLeft.gameObject,
+			store.fullyUpgradedCapacity, store.fullyUpgradedDamage, store.fullyUpgradedStability })
 			hidden.SetActive(false);
 		if (parent == null)
 			root.SetActive(true);

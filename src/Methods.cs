@@ -86,18 +86,23 @@ public class Methods {
 		mesh.text = text;
 	}
 
+	static Dictionary<TextMesh, object> textCounts = new Dictionary<TextMesh, object>();
+
 	/// <summary>
 	/// Counts the text from one number to another over the given seconds, on the host's coroutines.
+	/// A new count on a text replaces the one still running on it.
 	/// </summary>
 	public static void AnimateText(MonoBehaviour host, TextMesh mesh, int from, int to, float seconds){
-		host.StartCoroutine(animateTextRoutine(mesh, from, to, seconds));
+		host.StartCoroutine(animateTextRoutine(mesh, from, to, seconds, textCounts[mesh] = new object()));
 	}
 
-	static IEnumerator animateTextRoutine(TextMesh mesh, int from, int to, float seconds){
+	static IEnumerator animateTextRoutine(TextMesh mesh, int from, int to, float seconds, object count){
 		float elapsed = 0;
 		while(elapsed < seconds){
 			mesh.text = ((int)(from + (to - from) * (elapsed / seconds))).ToString();
 			yield return null;
+			if(textCounts[mesh] != count)
+				yield break;
 			elapsed += Time.deltaTime;
 		}
 		mesh.text = to.ToString();

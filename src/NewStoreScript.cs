@@ -711,14 +711,14 @@ public class NewStoreScript : MonoBehaviour {
                 Constants.Current_Scene = Constants.Android_Scene.STORE_SHIPUPGRADE;
                 panelGunUpgrade.gameObject.SetActive(false);
                 panelShipUpgrade.gameObject.SetActive(true);
-                txtHealthUpgradeCost.text = getHealthCost().ToString();
+                OnHealthPressed();
                 break;
             case Constants.Android_Scene.STORE_SHIPUPGRADE:
                 Constants.Current_Scene = Constants.Android_Scene.STORE_SPECIALUPGRADE;
                 panelShipUpgrade.gameObject.SetActive(false);
                 panelSpecialUpgrade.gameObject.SetActive(true);
                 panelGunUpgrade.gameObject.SetActive(false);
-                txtSpecialUpgradeCost.text = getInvulCost().ToString();
+                OnShieldPressed();
                 break;
             case Constants.Android_Scene.STORE_SPECIALUPGRADE:
                 onPlayPressed();
@@ -741,13 +741,13 @@ public class NewStoreScript : MonoBehaviour {
                 panelShipUpgrade.gameObject.SetActive(false);
                 panelGunUpgrade.gameObject.SetActive(true);
                 panelSpecialUpgrade.SetActive(false);
-                txtGunDamageCost.text = getGunDamagePrice(PreferenceManager.getSelectedGun()).ToString();
+                txtGunDamageCost.text = getGunDamagePrice(gunMoveCounter + 1).ToString();
                 break;
             case Constants.Android_Scene.STORE_SPECIALUPGRADE:
                 Constants.Current_Scene = Constants.Android_Scene.STORE_SHIPUPGRADE;
                 panelSpecialUpgrade.SetActive(false);
                 panelShipUpgrade.SetActive(true);
-                txtHealthUpgradeCost.text = getHealthCost().ToString();
+                OnHealthPressed();
                 break;
         }
     }

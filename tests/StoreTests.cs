@@ -35,7 +35,7 @@ public class StoreTests : GameTest
 	[Fact]
 	public void GunsAreBrowsedToBothEnds()
 	{
-		Play("store", "click btnGunRight");
+		Play("store", "click btnGunUpgrade", "click btnGunRight");
 		Assert.Equal("Double Machine Gun", Text("txtGunTitle"));
 		Assert.True(Active("lockSprite") && Active("btnGunLeft") && Active("GunModel2"));
 		Assert.False(Active("GunModel1"));
@@ -56,7 +56,7 @@ public class StoreTests : GameTest
 	public void GunIsBoughtWithGems()
 	{
 		Funds(500, 50);
-		Play("store", "click btnGunRight", "click btnBuyGun");
+		Play("store", "click btnGunUpgrade", "click btnGunRight", "click btnBuyGun");
 
 		Assert.True(PreferenceManager.getIsGunUnLocked(2));
 		Assert.Equal(50 - 35, PreferenceManager.getPlayerCoins());
@@ -69,7 +69,7 @@ public class StoreTests : GameTest
 	public void UnlockedGunIsSelected()
 	{
 		PreferenceManager.setIsGunUnLocked(2, true);
-		Play("store", "click btnGunRight");
+		Play("store", "click btnGunUpgrade", "click btnGunRight");
 		Assert.False(Active("selectedSprite"));
 
 		Run("click btnSelect");
@@ -177,6 +177,7 @@ public class StoreTests : GameTest
 		Assert.True(Active("panelShipUpgrade"));
 		Assert.False(Active("panelGunUpgrade"));
 		Assert.Equal("100", Text("txtHealthUpgradeCost"));
+		Assert.Equal("Health Level", Text("txtHealthVoltTitle"));
 
 		Run("send Store onNext");
 		Assert.True(Active("panelSpecialUpgrade"));
@@ -193,18 +194,22 @@ public class StoreTests : GameTest
 	}
 
 	// The offer lands on gun 2 whichever gun is on show: from index 0 it steps right, from 1 it stays, above it steps left.
+	// The store opens again after a lost level (as HudScript.showStore does) with its carousel where it was left.
 	[Theory]
 	[InlineData(0)]
 	[InlineData(1)]
 	[InlineData(3)]
 	public void WeaponOfferAfterALostLevelShowsGunTwo(int index)
 	{
-		Constants.isGameLost = true;
-		PreferenceManager.setLevelNumber(5);
-		Play("store");
-		Assert.True(Active("weaponBuyDialogue"));
+		Play("store", "click btnGunUpgrade");
 		for (int i = 0; i < index; i++)
 			Run("click btnGunRight");
+		Constants.isGameLost = true;
+		PreferenceManager.setLevelNumber(5);
+		GameObject store = GameObject.Find("Store");
+		store.SetActive(false);
+		store.SetActive(true);
+		Assert.True(Active("weaponBuyDialogue"));
 
 		Run("send Store onWeaponBuyYes");
 		Assert.False(Active("weaponBuyDialogue"));
@@ -232,11 +237,11 @@ public class StoreTests : GameTest
 	[Theory]
 	[InlineData(99, 20, "cash", "100", "click btnShipUpgrade;click btnHealthandVoltUpgrade")]
 	[InlineData(249, 20, "cash", "250", "click btnGunUpgrade;click btnUpgradeGunDamage")]
-	[InlineData(500, 6, "gems", "7", "send Store OnVoltPressed;click btnHealthandVoltUpgrade")]
+	[InlineData(500, 6, "gems", "7", "click btnShipUpgrade;send Store OnVoltPressed;click btnHealthandVoltUpgrade")]
 	[InlineData(500, 8, "gems", "9", "click btnSpecialupgrade;click btnShieldUpgrade")]
 	[InlineData(500, 10, "gems", "11", "click btnSpecialupgrade;send Store OnAirStrikePressed;click btnShieldUpgrade")]
 	[InlineData(500, 12, "gems", "13", "click btnSpecialupgrade;send Store OnLaserPressed;click btnShieldUpgrade")]
-	[InlineData(500, 34, "gems", "35", "click btnGunRight;click btnBuyGun")]
+	[InlineData(500, 34, "gems", "35", "click btnGunUpgrade;click btnGunRight;click btnBuyGun")]
 	[InlineData(500, 9, "gems", "10", "click btnPlay;send Store EnergyWarningDialogYesButtonCallback")]
 	public void ShortFundsOpenTheTopUpWithThePrice(int cash, int gems, string topUp, string price, string commands)
 	{
@@ -256,12 +261,53 @@ public class StoreTests : GameTest
 		Assert.Equal(commands.Contains("Energy") ? 0 : 100, StoredEnergy());
 	}
 
-	[Fact]
-	public void GunPanelPricesTheGunOnShow()
+	// Both ways back into the gun panel price the gun on show: its button from the main panel, and Prev from the heli panel.
+	[Theory]
+	[InlineData("send Store onPrev", "click btnGunUpgrade")]
+	[InlineData("send Store onNext", "send Store onPrev")]
+	public void GunPanelPricesTheGunOnShow(string leave, string back)
 	{
 		PreferenceManager.setIsGunUnLocked(2, true);
-		Play("store", "click btnGunRight", "click btnGunUpgrade");
+		Play("store", "click btnGunUpgrade", "click btnGunRight", leave, back);
 
 		Assert.Equal("800", Text("txtGunDamageCost"));
+	}
+
+	// Next and Prev open each panel as its own button does: after volt (laser) they show and charge health (the shield).
+	[Theory]
+	[InlineData("click btnShipUpgrade;send Store OnVoltPressed;send Store onNext;send Store onPrev", "txtHealthVoltTitle", "Health Level", "txtHealthUpgradeCost", "100", "btnHealthandVoltUpgrade", 400, 20)]
+	[InlineData("click btnSpecialupgrade;send Store OnLaserPressed;send Store onPrev;send Store onNext", "txtSpecial", "Shield level", "txtSpecialUpgradeCost", "9", "btnShieldUpgrade", 500, 11)]
+	public void StepsOpenEachPanelAsItsButtonDoes(string commands, string title, string text, string cost, string price, string buy, int cash, int gems)
+	{
+		Play("store", commands.Split(';'));
+		Assert.Equal(text, Text(title));
+		Assert.Equal(price, Text(cost));
+
+		Run("click " + buy);
+		Assert.Equal(cash, PreferenceManager.getPlayerCash());
+		Assert.Equal(gems, PreferenceManager.getPlayerCoins());
+	}
+
+	[Fact]
+	public void ANewCountOnATextReplacesTheOneRunning()
+	{
+		Play("store", "click btnShipUpgrade", "send Store OnVoltPressed", "wait 2");
+
+		Assert.Equal("Volt Level", Text("txtHealthVoltTitle"));
+		Assert.Equal("99", Text("txtCurrentHealth"));
+		Assert.Equal("104", Text("txtNextHealth"));
+	}
+
+	// A hidden panel's buttons do not click: gun 2 is bought once, locked gun 3 is not upgraded, nothing is bought with the panels shut.
+	[Fact]
+	public void ButtonsOfHiddenPanelsDoNotClick()
+	{
+		Funds(3000, 200);
+		Play("store", "click btnGunUpgrade", "click btnGunRight", "click btnBuyGun", "click btnBuyGun", "click btnGunRight",
+			"click btnUpgradeGunDamage", "send Store onPrev", "click btnBuyGun", "click btnHealthandVoltUpgrade");
+
+		Assert.Equal(3000, PreferenceManager.getPlayerCash());
+		Assert.Equal(200 - 35, PreferenceManager.getPlayerCoins());
+		Assert.False(PreferenceManager.getIsGunUnLocked(3));
 	}
 }
