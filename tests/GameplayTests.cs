@@ -503,6 +503,11 @@ public class GameplayTests : GameTest
 		Near(Vector3.zero, items.position);
 		Run("wait 0.7");
 		Near(new Vector3(0, -5, 0), items.position);
+		Run("send Hud ZoomButtonPressed", "wait 1"); // the zoom hides hudItems: its panels slide out
+		Near(new Vector3(0, 20, 0), stats.position);
+		Near(new Vector3(0, 20, 0), buttons.position);
+		Run("send Hud ZoomButtonPressed", "wait 1.5");
+		Near(new Vector3(0, 5, 0), buttons.position);
 	}
 
 	[Theory]
