@@ -4,7 +4,7 @@ using UnityEngine;
 
 public class FingerGestures
 {
-	public enum SwipeDirection { Right, Left, Up, Down }
+	public enum SwipeDirection { }
 }
 
 public class DragGesture

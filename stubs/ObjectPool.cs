@@ -31,11 +31,6 @@ public static class ObjectPool
 		}
 	}
 
-	public static T Spawn<T>(T prefab) where T : Component
-	{
-		return Spawn(prefab, prefab.transform.position, prefab.transform.rotation);
-	}
-
 	public static T Spawn<T>(T prefab, Vector3 position) where T : Component
 	{
 		return Spawn(prefab, position, prefab.transform.rotation);
@@ -90,11 +85,6 @@ public static class ObjectPoolExtensions
 	public static void CreatePool<T>(this T prefab, int size = 0) where T : Component
 	{
 		ObjectPool.CreatePool(prefab, size);
-	}
-
-	public static T Spawn<T>(this T prefab) where T : Component
-	{
-		return ObjectPool.Spawn(prefab);
 	}
 
 	public static T Spawn<T>(this T prefab, Vector3 position) where T : Component

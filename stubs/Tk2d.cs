@@ -8,11 +8,8 @@ public class tk2dCamera : MonoBehaviour
 
 public class tk2dSprite : MonoBehaviour
 {
-	public int spriteId;
-
 	public void SetSprite(int newSpriteId)
 	{
-		spriteId = newSpriteId;
 	}
 }
 

@@ -14,7 +14,7 @@ namespace UnityEngine
 		public int GetInteger(string name) => ints.TryGetValue(name, out int v) ? v : 0;
 	}
 
-	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+	public enum WrapMode { Default = 0, Loop = 2 }
 
 	public class AnimationClip : Object
 	{
@@ -28,7 +28,6 @@ namespace UnityEngine
 		string playing;
 
 		public AnimationClip clip { get; set; }
-		public bool isPlaying => playing != null;
 
 		public void AddClip(AnimationClip clip, string newName)
 		{
@@ -36,13 +35,6 @@ namespace UnityEngine
 		}
 
 		public AnimationClip GetClip(string name) => clips.Find(c => c.name == name);
-
-		public bool Play()
-		{
-			if (clip == null) return false;
-			playing = clip.name;
-			return true;
-		}
 
 		public bool Play(string animation)
 		{
@@ -57,16 +49,14 @@ namespace UnityEngine
 
 	public class AudioSource : Behaviour
 	{
-		public bool isPlaying { get; private set; }
-		public void Play() => isPlaying = true;
-		public void Stop() => isPlaying = false;
+		public void Play() { }
+		public void Stop() { }
 	}
 
 	public class ParticleSystem : Component
 	{
-		public bool isPlaying { get; private set; }
-		public void Play() => isPlaying = true;
-		public void Stop() => isPlaying = false;
+		public void Play() { }
+		public void Stop() { }
 	}
 
 	public class ParticleEmitter : Component { }

@@ -110,14 +110,12 @@ namespace UnityEngine
 	{
 		public static float deltaTime { get; internal set; }
 		public static float timeScale { get; set; } = 1;
-		public static float time => (float)Host.now;
 	}
 
 	public enum KeyCode
 	{
-		None, Return, Escape, Space, UpArrow, DownArrow, RightArrow, LeftArrow,
-		Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z
+		UpArrow, DownArrow, RightArrow, LeftArrow,
+		Z
 	}
 
 	public static class Input
@@ -199,7 +197,6 @@ namespace UnityEngine
 		public static void SetInt(string key, int value) => Set(key, value);
 		public static void SetFloat(string key, float value) => Set(key, value);
 		public static void SetString(string key, string value) => Set(key, value ?? "");
-		public static bool HasKey(string key) => Data.ContainsKey(key);
 
 		public static void DeleteAll()
 		{

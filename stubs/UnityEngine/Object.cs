@@ -22,8 +22,6 @@ namespace UnityEngine
 		public static bool operator ==(Object a, Object b) => IsNull(a) ? IsNull(b) : !IsNull(b) && ReferenceEquals(a, b);
 		public static bool operator !=(Object a, Object b) => !(a == b);
 
-		public override string ToString() => name + " (" + GetType().Name + ")";
-
 		public static Object Instantiate(Object original) => Clone(original, null, null);
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Clone(original, position, rotation);
 
@@ -44,7 +42,7 @@ namespace UnityEngine
 
 		static GameObject CopyTree(GameObject source, Dictionary<Object, Object> map)
 		{
-			var go = new GameObject(source.name) { tag = source.tag, layer = source.layer };
+			var go = new GameObject(source.name) { tag = source.tag };
 			go.activeFlag = source.activeFlag;
 			map[source] = go;
 			map[source.transform] = go.transform;
@@ -118,11 +116,8 @@ namespace UnityEngine
 		internal bool activeFlag = true;
 
 		public string tag { get; set; } = "Untagged";
-		public int layer { get; set; }
 		public Transform transform { get; }
 		public GameObject gameObject => this;
-
-		public GameObject() : this("New Game Object") { }
 
 		public GameObject(string name)
 		{
@@ -223,8 +218,8 @@ namespace UnityEngine
 	{
 		public GameObject gameObject { get; internal set; }
 		public Transform transform => gameObject.transform;
-		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
-		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
+		public override string name { get { return gameObject.name; } }
+		public string tag { get { return gameObject.tag; } }
 
 		internal override bool Dead => destroyed || (gameObject is not null && gameObject.destroyed);
 
@@ -241,7 +236,6 @@ namespace UnityEngine
 
 		public T GetComponent<T>() => gameObject.GetComponent<T>();
 		public void SendMessage(string methodName) => gameObject.SendMessage(methodName);
-		public Collider collider => gameObject.collider;
 		public Camera camera => gameObject.camera;
 		public Rigidbody rigidbody => gameObject.rigidbody;
 	}

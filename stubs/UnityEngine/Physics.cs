@@ -133,12 +133,11 @@ namespace UnityEngine
 
 	public class BoxCollider : Collider
 	{
-		public Vector3 center { get; set; }
 		public Vector3 size { get; set; } = Vector3.one;
 
 		internal override void Box(out Vector3 min, out Vector3 max)
 		{
-			Vector3 c = transform.position + center;
+			Vector3 c = transform.position;
 			min = c - size / 2;
 			max = c + size / 2;
 		}
@@ -158,13 +157,11 @@ namespace UnityEngine
 	{
 		internal Collision(Collider other, Vector3 point)
 		{
-			collider = other;
 			Rigidbody rb = other.attachedRigidbody;
 			transform = rb != null ? rb.transform : other.transform;
 			contacts = new[] { new ContactPoint { point = point } };
 		}
 
-		public Collider collider { get; }
 		public Transform transform { get; }
 		public GameObject gameObject => transform.gameObject;
 		public ContactPoint[] contacts { get; }
@@ -177,7 +174,7 @@ namespace UnityEngine
 		bool moving;
 
 		public float speed { get; set; } = 3.5f;
-		public Vector3 destination { get { return target; } set { target = value; moving = true; } }
+		public Vector3 destination { set { target = value; moving = true; } }
 
 		internal void Move()
 		{
