@@ -39,6 +39,10 @@ public class DropBomb : MonoBehaviour {
 	
 	void OnTriggerEnter(Collider collision)
 	{
+		// One load of bombs a flight, whatever else the plane touches.
+		if (bombsDropped)
+			return;
+		bombsDropped = true;
 		// Bomb count comes from the parent air strike, not from this object's own mTotalBombs
 		// field.
 		for (int i = 0; i < AirParent.mTotalBombs; i++)

@@ -36,6 +36,7 @@ public class EnemyCommandoScript : EnemyScript
 	public override void playDeathAnimation()
 	{
 		weapon.stopFiring ();
+		this.gameObject.tag = "dead";
 		// Commander bonus drawn from 8 to 12, matching BONUS_COMANDER_MIN and MAX.
 		Constants.killBonus += Methods.getRandomNumber(8,12);
 		animator.SetInteger("State", 3);

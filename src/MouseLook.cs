@@ -712,11 +712,11 @@ public class MouseLook : MonoBehaviour {
     void onMuzzleComplete() {
         if (SwitchMuzzle)
         {
-            MuzzleFlashRight.SetActive(false);
+            MuzzleFlashLeft.SetActive(false);
         }
         else
         {
-            MuzzleFlashLeft.SetActive(false);
+            MuzzleFlashRight.SetActive(false);
         }
 
     }

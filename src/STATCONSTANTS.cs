@@ -45,7 +45,7 @@ public class STATCONSTANTS
 	/// slot throws.
 	/// </summary>
 	public static readonly float[] GunRateUpgrade = new[] { 1f, 1.75f, 2.5f, 3.25f};
-	public static readonly float[] GunRateBasePrice = new[] { 600f, 800f, 1200f, 1400f, 1600f, 1800f, 2000f, 22000 };
+	public static readonly float[] GunRateBasePrice = new[] { 600f, 800f, 1200f, 1400f, 1600f, 1800f, 2000f, 2200f };
 	public static readonly float[] GunRatePriceStep = new[] { 310f, 420f, 535f, 680f, 790f, 900f, 1010f, 1120f  };
 	public static readonly int[] GunLevelStep = new[] { 1, 2, 3, 4, 5, 6, 7, 8};
 
@@ -70,7 +70,7 @@ public class STATCONSTANTS
 
 
 	public static readonly float[] GunMinRateOfFire = new[] { 6f, 12f, 20f, 28f, 34f, };
-	public static readonly float[] GunMaxRateOfFire = new[] { 12f, 20f, 28f, 34f, 32f };
+	public static readonly float[] GunMaxRateOfFire = new[] { 12f, 20f, 28f, 34f, 42f };
 	public static readonly float[] GunRateOfFireBasePrice = new[] { 600f, 800f, 1200f, 1400f};
 	public static readonly float[] GunRateOfFirePriceStep = new[] { 310f, 420f, 535f, 680f };
 	public static readonly float rateOfFireStep = 0.25f;
@@ -144,6 +144,6 @@ public class STATCONSTANTS
 			PreferenceManager.incrementXpLevel ();
 		}
 		// The leaderboard gets total accumulated XP, submitted whether or not the level changed.
-		PlayServicesManager.SubmitScore (PreferenceManager.getPlayerXP(),"YOUR_LEADERBOARD_ID_PLAYER_XP");
+		PlayServicesManager.SubmitScore (PreferenceManager.getPlayerXP(),PlayServicesManager.LEADERBOARD_ID_XP);
 	}
 }

@@ -197,7 +197,7 @@ public class GameplayTests : GameTest
 		Assert.Equal(500 + Constants.killBonus, PreferenceManager.getPlayerCash());
 		Assert.True(Constants.HeadShots > 0);
 		Assert.Equal(40 + 20 * Constants.HeadShots, PreferenceManager.getPlayerXP());
-		Assert.Contains("ReportScore YOUR_LEADERBOARD_ID_PLAYER_XP " + PreferenceManager.getPlayerXP(), Social.Reported);
+		Assert.Contains("ReportScore LEADERBOARD_ID_XP_PLACEHOLDER " + PreferenceManager.getPlayerXP(), Social.Reported);
 	}
 
 	[Fact]
@@ -589,6 +589,7 @@ public class GameplayTests : GameTest
 		Run("wait 4.5");
 		Assert.Equal(health, Health);
 		Assert.Equal(3, commando.animator.GetInteger("State"));
+		Assert.Equal("dead", go.tag);
 		Assert.InRange(Constants.killBonus, 8, 12);
 	}
 

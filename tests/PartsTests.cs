@@ -161,8 +161,8 @@ public class PartsTests : GameTest
 		STATCONSTANTS.updateXpLevel();
 		Assert.Equal(3, PreferenceManager.getXpLevel());
 		Assert.Equal(5, Social.Reported.Count);
-		Assert.Equal("ReportScore YOUR_LEADERBOARD_ID_PLAYER_XP 70", Social.Reported[0]);
-		Assert.Equal("ReportScore YOUR_LEADERBOARD_ID_PLAYER_XP 1000", Social.Reported[4]);
+		Assert.Equal("ReportScore LEADERBOARD_ID_XP_PLACEHOLDER 70", Social.Reported[0]);
+		Assert.Equal("ReportScore LEADERBOARD_ID_XP_PLACEHOLDER 1000", Social.Reported[4]);
 	}
 
 	[Fact]
