@@ -172,7 +172,7 @@ public static class Scenes
 		SpawnPositionHandler spots = managerObject.AddComponent<SpawnPositionHandler>();
 		manager.spawnPositionHandler = spots;
 		spots.soldierSpawnPositions = new SPData[4];
-		for (int i = 0; i < 4; i++)
+		for (int i = 0; i < spots.soldierSpawnPositions.Length; i++)
 			spots.soldierSpawnPositions[i] = Spot("SoldierSpot" + i, carrier.transform, 0, 25 + 3 * i, 30);
 		spots.vehicleSpawnPositions = new[] { Spot("VehicleSpot0", carrier.transform, 0, 40, 40), Spot("VehicleSpot1", carrier.transform, 0, 48, 40) };
 		spots.groundGunSpawnPositions = new[] { Spot("GroundGunSpot0", carrier.transform, 0, 70, 10), Spot("GroundGunSpot1", carrier.transform, 0, 78, 10) };
@@ -181,7 +181,7 @@ public static class Scenes
 		spots.planeSpawnPositions = new[] { planeSpot };
 		manager.bossSpawnPoint = Point("bossSpawnPoint", carrier.transform, 0, 0, 50);
 		manager.tutorialPoints = new GameObject[4];
-		for (int i = 0; i < 4; i++)
+		for (int i = 0; i < manager.tutorialPoints.Length; i++)
 			manager.tutorialPoints[i] = spots.soldierSpawnPositions[i].gameObject;
 		manager.levelCompleteOrBossShowDelay = 2;
 		manager.soldierPrefab = Soldier<EnemySoldierScript>("1_Soldier");

@@ -37,8 +37,7 @@ public class EnemyCommandoScript : EnemyScript
 	{
 		weapon.stopFiring ();
 		this.gameObject.tag = "dead";
-		// Commander bonus drawn from 8 to 12, matching BONUS_COMANDER_MIN and MAX.
-		Constants.killBonus += Methods.getRandomNumber(8,12);
+		Constants.killBonus += Methods.getRandomNumber(STATCONSTANTS.BONUS_COMANDER_MIN,STATCONSTANTS.BONUS_COMANDER_MAX);
 		animator.SetInteger("State", 3);
 	}
 	IEnumerator moveHead()

@@ -61,8 +61,7 @@ public class EnemyTankScript : EnemyScript
 		base.playDeathAnimation ();
 		Methods.playSound (explosionSound);
 		Methods.playSound (vehicleMoveSound);
-		// Tank bonus drawn from 10 to 16, matching BONUS_TANK_MIN and MAX.
-		Constants.killBonus += Methods.getRandomNumber(10,16);
+		Constants.killBonus += Methods.getRandomNumber(STATCONSTANTS.BONUS_TANK_MIN,STATCONSTANTS.BONUS_TANK_MAX);
 		Methods.playParticles (particlesTank,true);
 		BlastTank.SetActive (true);
 		TankModel.SetActive (false);

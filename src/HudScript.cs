@@ -194,9 +194,9 @@ public class HudScript : MonoBehaviour {
 
 	public void OnHealthBtnPressed(){
 		// Costs one coin and refuses when health is already at capacity.
-		if(PreferenceManager.getPlayerCoins()>=1 && player.getHealth()<PreferenceManager.getPlayeHealth() )
+		if(PreferenceManager.getPlayerCoins()>=STATCONSTANTS.HEALTH_REFILL_PRICE && player.getHealth()<PreferenceManager.getPlayeHealth() )
 		{
-			PreferenceManager.decrementPlayerCoins(1);
+			PreferenceManager.decrementPlayerCoins(STATCONSTANTS.HEALTH_REFILL_PRICE);
 			player.setHealth(PreferenceManager.getPlayeHealth());
 			updateHealthBar(PreferenceManager.getPlayeHealth());
 			UpdateCoin();
@@ -207,10 +207,10 @@ public class HudScript : MonoBehaviour {
 	public void OnPowerUpBtnPressed(){
 		Debug.Log("Pressed");
 		// Costs one coin and only works if power is below capacity.
-		if(PreferenceManager.getPlayerCoins() >= 1 && currentPower < PreferenceManager.getPlayePower() )
+		if(PreferenceManager.getPlayerCoins() >= STATCONSTANTS.POWER_REFILL_PRICE && currentPower < PreferenceManager.getPlayePower() )
 		{
 			currentPower = PreferenceManager.getPlayePower();
-			PreferenceManager.decrementPlayerCoins(1);
+			PreferenceManager.decrementPlayerCoins(STATCONSTANTS.POWER_REFILL_PRICE);
 			updatePowerBar();
 			UpdateCoin();
 			Methods.playSound(plusBtnSound);
@@ -257,24 +257,24 @@ public class HudScript : MonoBehaviour {
 	/// Each cost is 99 above level 12, 66 above level 6, else 33.
 	/// </summary>
 	void setPowerValues(){
-		if(PreferenceManager.getAirStrikeLevel() > 12)
-			pAirstrikePower = 99;
+		if(PreferenceManager.getAirStrikeLevel() > STATCONSTANTS.LV_POWER_ADVANCED)
+			pAirstrikePower = STATCONSTANTS.ADVANCED_POWER;
 		else if (PreferenceManager.getAirStrikeLevel() > STATCONSTANTS.LV_POWER_INTERMEDIATE)
-			pAirstrikePower = 66;
+			pAirstrikePower = STATCONSTANTS.INTERMEDIATE_POWER;
 		else
-			pAirstrikePower = 33;
-		if(PreferenceManager.getInvisiabilityLevel() > 12)
-			pInvulPower = 99;
+			pAirstrikePower = STATCONSTANTS.PRIMARY_POWER;
+		if(PreferenceManager.getInvisiabilityLevel() > STATCONSTANTS.LV_POWER_ADVANCED)
+			pInvulPower = STATCONSTANTS.ADVANCED_POWER;
 		else if (PreferenceManager.getInvisiabilityLevel() > STATCONSTANTS.LV_POWER_INTERMEDIATE)
-			pInvulPower = 66;
+			pInvulPower = STATCONSTANTS.INTERMEDIATE_POWER;
 		else
-			pInvulPower = 33;
-		if(PreferenceManager.getMinesLevel() > 12)
-			pMinesPower = 99;
+			pInvulPower = STATCONSTANTS.PRIMARY_POWER;
+		if(PreferenceManager.getMinesLevel() > STATCONSTANTS.LV_POWER_ADVANCED)
+			pMinesPower = STATCONSTANTS.ADVANCED_POWER;
 		else if (PreferenceManager.getMinesLevel() > STATCONSTANTS.LV_POWER_INTERMEDIATE)
-			pMinesPower = 66;
+			pMinesPower = STATCONSTANTS.INTERMEDIATE_POWER;
 		else
-			pMinesPower = 33;
+			pMinesPower = STATCONSTANTS.PRIMARY_POWER;
 	}
 
 	public void resetPowers(){

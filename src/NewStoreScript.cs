@@ -1067,7 +1067,7 @@ public class NewStoreScript : MonoBehaviour {
 
         // Ids 1 to 8 are checked in order. The loop stops at the first gun not fully upgraded, so
         // toProceed ends true only when all eight are maxed.
-        for (int id = 1; id <= 8; id++)
+        for (int id = 1; id <= STATCONSTANTS.TOTAL_GUNS; id++)
         {
             bool capacityFullyUpgraded = PreferenceManager.getGunCapacity(id) >= STATCONSTANTS.GunMaxCapacity[id - 1];
             bool damageFullyUpgraded = PreferenceManager.getGunDamage(id) >= STATCONSTANTS.GunMaxDamage[id - 1];

@@ -49,7 +49,7 @@ public class PartsTests : GameTest
 		go.SetActive(false);
 		CheckPointGuns point = go.AddComponent<CheckPointGuns>();
 		GameObject[] guns = new GameObject[5];
-		for (int i = 0; i < 5; i++)
+		for (int i = 0; i < guns.Length; i++)
 		{
 			guns[i] = new GameObject("Gun" + (i + 1));
 			guns[i].SetActive(i != 2);
@@ -57,7 +57,7 @@ public class PartsTests : GameTest
 		point.Gun1 = guns[0]; point.Gun2 = guns[1]; point.Gun3 = guns[2]; point.Gun4 = guns[3]; point.Gun5 = guns[4];
 		go.SetActive(true);
 
-		for (int i = 0; i < 5; i++)
+		for (int i = 0; i < guns.Length; i++)
 			Assert.Equal(i == 2, guns[i].activeSelf);
 		point.HideCheckPointGun();
 		Assert.False(guns[2].activeSelf);
