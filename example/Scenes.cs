@@ -53,8 +53,8 @@ public static class Scenes
 			{
 				GameObject go = Child(field.Name, script.transform);
 				Component c = type == typeof(Transform) ? go.transform : go.AddComponent(type);
-				if (c is TextMesh)
-					((TextMesh)c).text = "0";
+				if (c is TextMesh mesh)
+					mesh.text = "0";
 				field.SetValue(script, c);
 			}
 		}

@@ -20,7 +20,7 @@ public class BulletGroundCollision : MonoBehaviour {
     {
         
             // The spawned effect appears at the contact point, and is never destroyed here.
-            GameObject gm=(GameObject)Instantiate(particleBoom, collision.contacts[0].point, Quaternion.identity);
+            Instantiate(particleBoom, collision.contacts[0].point, Quaternion.identity);
                 Destroy(collision.gameObject);
     }
 

@@ -326,7 +326,7 @@ public class EnemyScript : MonoBehaviour
 			angle += circleSpeed * Time.deltaTime;
 			// Heading comes from the position relative to the centre.
 			rotationAngle = Mathf.Atan2 (transform.position.z - origin.transform.position.z, transform.position.x - origin.transform.position.x) * Mathf.Rad2Deg;
-			transform.localEulerAngles = new Vector3 (0, 0-rotationAngle, 0);
+			transform.localEulerAngles = new Vector3 (0, -rotationAngle, 0);
 		}
 	}
 		

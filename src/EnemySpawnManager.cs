@@ -248,7 +248,7 @@ public class EnemySpawnManager : MonoBehaviour {
 
                 // A random wait from 3.00 to 5.50 seconds, for example 425 / 100 = 4.25 s; while
                 // paused the previous wait is kept.
-                spawnTimer = (float)Methods.getRandomNumber(300, 550) / 100f;
+                spawnTimer = Methods.getRandomNumber(300, 550) / 100f;
             }
 
             // This wait also runs while paused, so the pause check happens about once per

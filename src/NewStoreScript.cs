@@ -760,13 +760,10 @@ public class NewStoreScript : MonoBehaviour {
         int price = PreferenceManager.getHealhPrice();
         if (price == 0)
         {
-            price = 100;
-            return price;
+            return 100;
         }
 
-        float price2 = Mathf.Ceil(price * 1.2f);
-
-        return (int)price2;
+        return (int)Mathf.Ceil(price * 1.2f);
     }
     /// <summary>
     /// Volt price in gems: 7 at first, then ceil(last * 1.15). Example: 7 → 9 (8.05 rounds up) →
@@ -777,13 +774,10 @@ public class NewStoreScript : MonoBehaviour {
         int price = PreferenceManager.getVoltPrice();
         if (price == 0)
         {
-            price = 7;
-            return price;
+            return 7;
         }
 
-        float price2 = Mathf.Ceil(price * 1.15f);
-
-        return (int)price2;
+        return (int)Mathf.Ceil(price * 1.15f);
     }
     /// <summary>
     /// Shield price: 9 at first, then ceil(last * 1.2). Example: 9 → 11 (10.8) → 14 (13.2).
@@ -793,13 +787,10 @@ public class NewStoreScript : MonoBehaviour {
         int price = PreferenceManager.getShieldPrice();
         if (price == 0)
         {
-            price = 9;
-            return price;
+            return 9;
         }
 
-        float price2 = Mathf.Ceil(price * 1.2f);
-
-        return (int)price2;
+        return (int)Mathf.Ceil(price * 1.2f);
     }
     /// <summary>
     /// Air strike price: 11 at first, then ceil(last * 1.19). Example: 11 → 14 (13.09).
@@ -809,13 +800,10 @@ public class NewStoreScript : MonoBehaviour {
         int price = PreferenceManager.getAirStrikePrice();
         if (price == 0)
         {
-            price = 11;
-            return price;
+            return 11;
         }
 
-        float price2 = Mathf.Ceil(price * 1.19f);
-
-        return (int)price2;
+        return (int)Mathf.Ceil(price * 1.19f);
     }
     /// <summary>
     /// Laser price: 13 at first, then ceil(last * 1.18). Example: 13 → 16 (15.34).
@@ -825,13 +813,10 @@ public class NewStoreScript : MonoBehaviour {
         int price = PreferenceManager.getrocketPrice();
         if (price == 0)
         {
-            price = 13;
-            return price;
+            return 13;
         }
 
-        float price2 = Mathf.Ceil(price * 1.18f);
-
-        return (int)price2;
+        return (int)Mathf.Ceil(price * 1.18f);
     }
 
     /// <summary>
@@ -904,13 +889,10 @@ public class NewStoreScript : MonoBehaviour {
         int price = PreferenceManager.getGunPrice(id);
         if (price == 0)
         {
-            price = STATCONSTANTS.GunDamageBasePrice[id - 1];
-            return price;
+            return STATCONSTANTS.GunDamageBasePrice[id - 1];
         }
 
-        float price2 = Mathf.Ceil(price * STATCONSTANTS.GunDamagePriceStep[id - 1]);
-
-        return (int)price2;
+        return (int)Mathf.Ceil(price * STATCONSTANTS.GunDamagePriceStep[id - 1]);
     }
 
     /// <summary>
@@ -921,17 +903,14 @@ public class NewStoreScript : MonoBehaviour {
     {
         float min = STATCONSTANTS.GunMinDamage[id];
         float max = STATCONSTANTS.GunMaxDamage[id];
-        float level = (max - min) / STATCONSTANTS.TotalGunUpgrades;
-        float after = level + PreferenceManager.getGunDamage(id+1);
-        return after;
+        return (max - min) / STATCONSTANTS.TotalGunUpgrades + PreferenceManager.getGunDamage(id+1);
     }
 
     private float getGunDamageUpdate(int id)
     {
         float min = STATCONSTANTS.GunMinDamage[id];
         float max = STATCONSTANTS.GunMaxDamage[id];
-        float level = (max - min) / STATCONSTANTS.TotalGunUpgrades;
-        return level;
+        return (max - min) / STATCONSTANTS.TotalGunUpgrades;
     }
 
     public int getGunCapacityPrice(int id)
@@ -941,9 +920,8 @@ public class NewStoreScript : MonoBehaviour {
         int current = PreferenceManager.getGunCapacity(id);
         // The ratio is taken against max, not against the min-to-max range. So even the starting
         // capacity carries a nonzero share of the price step.
-        float percent = (float)current / (float)max;
-        float price = Mathf.Ceil(STATCONSTANTS.GunCapacityBasePrice[id - 1] + percent * STATCONSTANTS.GunCapacityPriceStep[id - 1]);
-        return (int)price;
+        float percent = (float)current / max;
+        return (int)Mathf.Ceil(STATCONSTANTS.GunCapacityBasePrice[id - 1] + percent * STATCONSTANTS.GunCapacityPriceStep[id - 1]);
     }
 
     public int getGunReloadPrice(int id)
@@ -952,8 +930,7 @@ public class NewStoreScript : MonoBehaviour {
         float minReload = STATCONSTANTS.GunMinReloadTime[id - 1];
         float current = getReloadTime(id);
         float percent = 100 * Methods.getPercentage(minReload, maxReload, current);
-        float price = Mathf.Ceil(STATCONSTANTS.GunRateBasePrice[id - 1] + percent * STATCONSTANTS.GunRatePriceStep[id - 1]);
-        return (int)price;
+        return (int)Mathf.Ceil(STATCONSTANTS.GunRateBasePrice[id - 1] + percent * STATCONSTANTS.GunRatePriceStep[id - 1]);
     }
 
     private void gunFullyUpgraded(int id)

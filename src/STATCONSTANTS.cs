@@ -122,16 +122,14 @@ public class STATCONSTANTS
 		int xpLevel = PreferenceManager.getXpLevel ();
 		// Level n needs (n+1)² × 100 total XP; at level 2 the threshold is 900, at level 0 it is
 		// 100.
-		int result = (xpLevel+1) * (xpLevel+1) * XP_MULTIPLIER;
-		return result;
+		return (xpLevel+1) * (xpLevel+1) * XP_MULTIPLIER;
 	}
 	public static int getPrevMaxXp()
 	{
 		// Threshold of the previous level, same formula one step down; at level 0 this gives 0,
 		// the start of the first band.
 		int xpLevel = PreferenceManager.getXpLevel ()-1;
-		int result = (xpLevel+1) * (xpLevel+1) *XP_MULTIPLIER;
-		return result;
+		return (xpLevel+1) * (xpLevel+1) *XP_MULTIPLIER;
 	}
 
 	public static void updateXpLevel()
