@@ -280,18 +280,18 @@ public class EnemySpawnManager : MonoBehaviour {
     /// Ids 2 to 4 are vehicles, 5 and 6 ground guns, and all others go to spawnSoldier, which only
     /// acts on 0 and 1.
     /// </summary>
-    private void spawnEnemy(int Id)
+    private void spawnEnemy(int id)
     {
-        if (isVehicle(Id))
+        if (isVehicle(id))
         {
-            spawnVehicle(Id);
+            spawnVehicle(id);
         }
-        else if (isGroundGun(Id))
+        else if (isGroundGun(id))
         {
-            spawnGroundGun(Id);
+            spawnGroundGun(id);
         } else
         {
-            spawnSoldier(Id);
+            spawnSoldier(id);
         }
 
         // The plane spawns once, after more than 10 spawns in the level, and clearing isPlaneLevel

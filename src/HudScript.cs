@@ -176,9 +176,9 @@ public class HudScript : MonoBehaviour {
 		if(currentPower >= pMinesPower && LMC.g_enemyUnitsRemaining>0){
 			currentPower -= pMinesPower;
 			updatePowerBar();
-			int count = PreferenceManager.getLaserLevel();
+			int laserLevel = PreferenceManager.getLaserLevel();
 			// Damage grows 5 per laser level: level 4 gives 100 + 4 * 5 = 120.
-			Constants.LASER_DAMAGE = 100 + count * 5;
+			Constants.LASER_DAMAGE = 100 + laserLevel * 5;
 			mine.fireMissile();
 
 			Methods.playSound(minePlotSound);
@@ -443,11 +443,11 @@ public class HudScript : MonoBehaviour {
 	public void enemyhealthBarsVisible(bool flag )
 	{
 		// Only objects tagged "enemy" that carry a HealthScript are affected.
-		GameObject[] temp = GameObject.FindGameObjectsWithTag("enemy");
-		for(int i=0;i<temp.Length;i++) {
-			HealthScript helthScript = temp[i].GetComponent<HealthScript>();
-			if (helthScript != null) {
-				helthScript.enabled = flag;
+		GameObject[] enemies = GameObject.FindGameObjectsWithTag("enemy");
+		for(int i=0;i<enemies.Length;i++) {
+			HealthScript healthScript = enemies[i].GetComponent<HealthScript>();
+			if (healthScript != null) {
+				healthScript.enabled = flag;
 			}	
 		}
 	}

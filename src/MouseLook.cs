@@ -609,7 +609,7 @@ public class MouseLook : MonoBehaviour {
         }
 	}
 
-    public void OnTap(GameObject enemyPlane,bool isHeadSHot, RaycastHit hit)
+    public void OnTap(GameObject hitObject,bool isHeadShot, RaycastHit hit)
     {
         // Capacity is forced to 100 on every tap, replacing the value from updateGun.
         AirGunCapacity = 100;
@@ -636,25 +636,25 @@ public class MouseLook : MonoBehaviour {
         FireEffectParticleScript fEffect = PoolHandler.Instance.getFireEffect(firePoints[firePtIndex++ % 2].position);
         fEffect.fire(transform.eulerAngles,fireMaterialId);
         // Start Blood Effects Animation 
-        if(!enemyPlane.gameObject.name.Contains("8_EnemyPlane"))//Plane don't have Blood splat 
+        if(!hitObject.name.Contains("8_EnemyPlane"))//Plane don't have Blood splat 
             animateBloodSplat(hit.point);
 
         StartCoroutine("enableFire");
 
         // Head shots add Constants.HeadShotDamage to the gun's base damage.
-        d = mBulletDamage + (isHeadSHot ? Constants.HeadShotDamage : 0);
-        enemy = enemyPlane.GetComponent<EnemyScript>();
+        shotDamage = mBulletDamage + (isHeadShot ? Constants.HeadShotDamage : 0);
+        enemy = hitObject.GetComponent<EnemyScript>();
         if (enemy != null)
         {
             // When the kill-shot mode is on and this hit would kill, damage is held back and dealt
             // by killShotAnimFinish after the bullet animation.
-            if (Constants.isKillShot && enemy.health <= d)
+            if (Constants.isKillShot && enemy.health <= shotDamage)
             {
                 PlayKillShot(hit);
                 hud.crossHair.SetActive(false);
             }
             else {
-                enemy.setDamage(d);
+                enemy.setDamage(shotDamage);
             }
         }
         else
@@ -787,13 +787,13 @@ public class MouseLook : MonoBehaviour {
     private void killShotAnimFinish() {
         if (enemy != null)
         {
-         enemy.setDamage(d);
+         enemy.setDamage(shotDamage);
         }
         waiting = false;
         killShotBullet.SetActive(false);
     }
 
-    private float d;
+    private float shotDamage;
     EnemyScript enemy;
     private bool found = false;
 

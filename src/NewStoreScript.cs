@@ -470,9 +470,9 @@ public class NewStoreScript : MonoBehaviour {
 
         if (isShield) // for shield
         {
-            int shieldprice = getInvulCost();
+            int shieldPrice = getInvulCost();
 
-            if (PreferenceManager.getPlayerCoins() >= shieldprice)
+            if (PreferenceManager.getPlayerCoins() >= shieldPrice)
             {
 
                 // The tutorial event fires only while the store tutorial has not been shown, and
@@ -488,8 +488,8 @@ public class NewStoreScript : MonoBehaviour {
 
                 GA.API.Design.NewEvent("Level" + PreferenceManager.getLevelNumber().ToString() + ":Store:SpecialPower:Upgrade:Shiled");
                 PreferenceManager.upgradeInvisiabilityLevel(1);
-                PreferenceManager.decrementPlayerCoins(shieldprice);
-                PreferenceManager.setShieldPrice(shieldprice);
+                PreferenceManager.decrementPlayerCoins(shieldPrice);
+                PreferenceManager.setShieldPrice(shieldPrice);
                 updateCashCoin();
                 Methods.playSound(upgradeSound);
                 PlayServicesManager.UnlockAchievement("HELI_UPGRADES_ACHIEVEMENT_ID");
@@ -501,19 +501,19 @@ public class NewStoreScript : MonoBehaviour {
                 Constants.CashSelected = false;
                 Constants.isFromCashBought = true;
                 Constants.beforePlusScene = Constants.Current_Scene;
-                topBar.showGemsDirect(shieldprice);
+                topBar.showGemsDirect(shieldPrice);
             }
         }
 
         else if (isAirStrike) // Air Strike
         {
-            int airstrikeProce = getAirCost();
-            if (PreferenceManager.getPlayerCoins() >= airstrikeProce)
+            int airstrikePrice = getAirCost();
+            if (PreferenceManager.getPlayerCoins() >= airstrikePrice)
             {
                 GA.API.Design.NewEvent("Level" + PreferenceManager.getLevelNumber().ToString() + ":Store:SpecialPower:Upgrade:AirStrike");
                 PreferenceManager.upgradeAirStrikeLevel(1);
-                PreferenceManager.decrementPlayerCoins(airstrikeProce);
-                PreferenceManager.setAirStrikePrice(airstrikeProce);
+                PreferenceManager.decrementPlayerCoins(airstrikePrice);
+                PreferenceManager.setAirStrikePrice(airstrikePrice);
                 updateCashCoin();
                 Methods.playSound(upgradeSound);
                 PlayServicesManager.UnlockAchievement("HELI_UPGRADES_ACHIEVEMENT_ID");
@@ -525,20 +525,20 @@ public class NewStoreScript : MonoBehaviour {
                 Constants.CashSelected = false;
                 Constants.isFromCashBought = true;
                 Constants.beforePlusScene = Constants.Current_Scene;
-                topBar.showGemsDirect(airstrikeProce);
+                topBar.showGemsDirect(airstrikePrice);
             }
         }
         else if (isLaser) // Laser
         {
-            int laserProce = getLaserCost();
-            if (PreferenceManager.getPlayerCoins() >= laserProce)
+            int laserPrice = getLaserCost();
+            if (PreferenceManager.getPlayerCoins() >= laserPrice)
             {
                 GA.API.Design.NewEvent("Level" + PreferenceManager.getLevelNumber().ToString() + ":Store:SpecialPower:Upgrade:LaserMissile");
                 PreferenceManager.upgradeLaserLevel(1);
-                PreferenceManager.decrementPlayerCoins(laserProce);
+                PreferenceManager.decrementPlayerCoins(laserPrice);
                 // The laser price is stored through the rocket price accessors. getLaserCost reads
                 // it back with getrocketPrice.
-                PreferenceManager.setRocketPrice(laserProce);
+                PreferenceManager.setRocketPrice(laserPrice);
                 updateCashCoin();
                 Methods.playSound(upgradeSound);
                 PlayServicesManager.UnlockAchievement("HELI_UPGRADES_ACHIEVEMENT_ID");
@@ -550,7 +550,7 @@ public class NewStoreScript : MonoBehaviour {
                 Constants.CashSelected = false;
                 Constants.isFromCashBought = true;
                 Constants.beforePlusScene = Constants.Current_Scene;
-                topBar.showGemsDirect(laserProce);
+                topBar.showGemsDirect(laserPrice);
             }
         }
     }
