@@ -52,8 +52,8 @@ public class DropBomb : MonoBehaviour {
 			float randomX = Random.Range(0, 100) > 50 ? -1 : 1;
 			float randomZ = Random.Range(0, 100) > 50 ? -1 : 1;
 
-			AirStrikeBomb b = bombPrefab.Spawn(gameObject.transform.position, Quaternion.Euler(randomZ * Random.Range(0.0f, MAX_THROW_ANGLE), 0, randomX * Random.Range(0.0f, MAX_THROW_ANGLE)));
-			b.dropBomb(3f);
+			AirStrikeBomb bomb = bombPrefab.Spawn(gameObject.transform.position, Quaternion.Euler(randomZ * Random.Range(0.0f, MAX_THROW_ANGLE), 0, randomX * Random.Range(0.0f, MAX_THROW_ANGLE)));
+			bomb.dropBomb(3f);
 		}
 		this.StartCoroutine(recycleSelf());
 	}

@@ -466,10 +466,10 @@ public class EnemyScript : MonoBehaviour
 		if(enemyType == Constants.EnemyType.SOLDIER)
 		{
 			PreferenceManager.upgradeKillShots (1);
-			int killShot = PreferenceManager.getKillShots ();
+			int killShots = PreferenceManager.getKillShots ();
 			// Achievements fire only on exact totals, so each one unlocks on the single kill
 			// reaching that count.
-			switch (killShot) 
+			switch (killShots) 
 			{
 			case 1:
 				PlayServicesManager.UnlockAchievement ("YOUR_ACHIEVEMENT_ID_FIRST_TIME_KILL");

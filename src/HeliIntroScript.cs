@@ -15,21 +15,21 @@ public class HeliIntroScript : MonoBehaviour {
 
 		GA.API.Design.NewEvent("SplashStart:LoadingStart:LoadingEnd:MainMenuScreen:PlayButtonMainMenu:LevelScreen:Level" + PreferenceManager.getLevelNumber() + ":PlayButton:LoadingStart:LoadingEnd:GamePlayScreen");
 
-		// The stored spawn index is 1-based; Points[count - 1] needs count between 1 and
+		// The stored spawn index is 1-based; Points[spawn - 1] needs spawn between 1 and
 		// Points.Length.
-		int count = PreferenceManager.getSpawn ();
+		int spawn = PreferenceManager.getSpawn ();
 		if (PreferenceManager.getGameTutorialShowin()) {
-			transform.position = Points [count - 1].transform.position;
+			transform.position = Points [spawn - 1].transform.position;
 		}else{
 			transform.position = tutorialSpawnPoint.position;
 		}
 		// Wraps after the last point so the next run starts at index 1 again, cycling through the
 		// spawn points.
-		if (count == Points.Length) {
-			count = 0;	
+		if (spawn == Points.Length) {
+			spawn = 0;	
 		}
-		count++;
-		PreferenceManager.setSpawn (count);
+		spawn++;
+		PreferenceManager.setSpawn (spawn);
 		// Runs after positioning so the heli is already at its spawn point when the gun shows.
 		gameObject.GetComponent<MoveHeli> ().ShowGun ();
 		gameObject.GetComponent<MoveHeli>().onHeliReached();
